@@ -1,0 +1,73 @@
+using System;
+using System.Text;
+
+namespace IxraTor.protocol.smgp
+{
+    public class SMGP_Submit_Resp
+    {
+
+        public const int Length = 14;
+
+        //响应编码
+        private string msgID;
+        private UInt32 status;
+        private SMGP_Message_Header header;
+
+        public string MsgID
+        {
+            get { return this.msgID; }
+            set { this.msgID = value; }
+        }
+        public UInt32 Status
+        {
+            get { return this.status; }
+            set { this.status = value; }
+        }
+
+        public SMGP_Submit_Resp(byte[] bytes)
+        {
+        }
+
+        public SMGP_Submit_Resp()
+        {
+        }
+
+
+        /// <summary>
+        /// 将SMGP_Submit_Resp 转换为 byte
+        /// </summary>
+        /// <returns>byte[]</returns>
+        public byte[] ToBytes()
+        {
+            int position = 0;
+            byte[] resultBytes = new byte[Length];
+
+            byte[] tempBytes = System.Text.Encoding.ASCII.GetBytes(this.msgID);
+            Buffer.BlockCopy(tempBytes, 0, resultBytes, position, tempBytes.Length);
+            position += 10;
+
+            tempBytes = System.BitConverter.GetBytes(this.status);
+            Array.Reverse(tempBytes);
+            Buffer.BlockCopy(tempBytes, 0, resultBytes, position, tempBytes.Length);
+
+            return resultBytes;
+
+        }
+
+        public SMGP_Message_Header Header
+        {
+            get { return header; }
+            set { header = value; }
+        }
+        
+        public byte[] ToReultBytes()
+        {
+            byte[] headBytes = this.header.ToBytes();
+            byte[] bodyBytes = this.ToBytes();
+            byte[] reultBytes = new byte[26];
+            Buffer.BlockCopy(headBytes, 0, reultBytes, 0,12);
+            Buffer.BlockCopy(bodyBytes, 0, reultBytes, 12, bodyBytes.Length);
+            return reultBytes;
+        }
+    }
+}

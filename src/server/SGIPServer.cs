@@ -1,0 +1,174 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net.Sockets;
+using System.Runtime.CompilerServices;
+using IxraTor.lib;
+using IxraTor.server;
+using IxraTor.sgip.protocol;
+using IxraTor.events;
+using IxraTor.util;
+
+namespace IxraTor.server
+{
+    public class SgipServer : ServerBasic
+    {
+        protected bool m_clientClosed;
+        private NetworkStream _NetworkStream;
+        private object _SyncLockObject = new Object();
+        private const int ReadChunkSize = 8192;
+
+        public event MessageEventHandler ResponseMessageReceive;
+
+        public event MessageEventHandler RequestMessageSend;
+
+        public event MessageEventHandler OnCLientCLoseException;
+
+        public SgipServer(int port) : base(port)
+        {
+        }
+
+        public List<Session> GetSessionList()
+        {
+            return sessionList;
+        }
+
+        public override void OnDatagramResolver(object se)
+        {
+            Socket sessionSocket = null;
+            try
+            {
+                Session session = (Session) se;
+                sessionSocket = session.DataSocket;
+                while (!m_clientClosed)
+                {
+                    _NetworkStream = new NetworkStream(sessionSocket);
+                    bool isDisConnected = sessionSocket.Poll(-1, SelectMode.SelectRead);
+                    if (isDisConnected)
+                    {
+                        byte[] clientHeadBy = new byte[20];
+                        clientHeadBy = ReadFromStreamWithLock(20, _NetworkStream);
+                        SGIP_MessageHeader messageHeader = new SGIP_MessageHeader(clientHeadBy);
+                        long totalLength = (long) messageHeader.TotalLength;
+                        if (totalLength < 20)
+                        {
+                            throw new InvalidDataException("Message length is shorter than the message header.");
+                        }
+                        byte[] totalMessageByte;
+                        using (MemoryStream messageStream = new MemoryStream())
+                        {
+                            messageStream.Write(clientHeadBy, 0, clientHeadBy.Length);
+                            long remainLength = totalLength - 20;
+                            while (remainLength > 0)
+                            {
+                                int chunkLength = (int) Math.Min(remainLength, ReadChunkSize);
+                                clientHeadBy = ReadFromStreamWithLock(chunkLength, _NetworkStream);
+                                messageStream.Write(clientHeadBy, 0, clientHeadBy.Length);
+                                remainLength -= chunkLength;
+                            }
+                            totalMessageByte = messageStream.ToArray();
+                        }
+                        session.LastMessgeTime = DateTime.Now;
+                        if (ResponseMessageReceive != null)
+                        {
+                            ResponseMessageReceive(this, new MessageEventArgs(sessionSocket, totalMessageByte));
+                        }
+                    }
+                    else
+                    {
+                        bool iserror = sessionSocket.Poll(-1, SelectMode.SelectError);
+                        if (iserror && (OnCLientCLoseException != null))
+                        {
+                            OnCLientCLoseException(this, new MessageEventArgs());
+                        }
+                    }
+                }
+            }
+            catch (NetScoketException e)
+            {
+                if (10054 == e.ErrorCode || 10057 == e.ErrorCode)
+                {
+                    lock (this)
+                    {
+                        sessionList.Remove((Session) se);
+                        if (sessionSocket != null)
+                        {
+                            sessionSocket.Close();
+                        }
+                        m_clientClosed = true;
+                    }
+                    if (OnCLientCLoseException != null)
+                    {
+                        OnCLientCLoseException(this, new MessageEventArgs());
+                    }
+                }
+            }
+            catch (SocketException e)
+            {
+                if (10054 == e.ErrorCode || 10057 == e.ErrorCode)
+                {
+                    lock (this)
+                    {
+                        sessionList.Remove((Session) se);
+                        if (sessionSocket != null)
+                        {
+                            sessionSocket.Close();
+                        }
+                    }
+                    if (OnCLientCLoseException != null)
+                    {
+                        OnCLientCLoseException(this, new MessageEventArgs());
+                    }
+                }
+            }
+            catch (Exception)
+            {
+                lock (this)
+                {
+                    sessionList.Remove((Session) se);
+                    if (sessionSocket != null)
+                    {
+                        sessionSocket.Close();
+                    }
+                    if (OnCLientCLoseException != null)
+                    {
+                        OnCLientCLoseException(this, new MessageEventArgs());
+                    }
+                }
+            }
+        }
+
+        private byte[] ReadFromStreamWithLock(int Length, NetworkStream Stream)
+        {
+            lock (_SyncLockObject)
+            {
+                return Util.ReadFromStream(Length, Stream);
+            }
+        }
+
+        private void OnRequestMessageSend(byte[] data)
+        {
+            if (RequestMessageSend != null)
+            {
+                RequestMessageSend(this, new MessageEventArgs(data));
+            }
+        }
+
+        private void WriteToStreamWithLock(byte[] data, NetworkStream Stream)
+        {
+            OnRequestMessageSend(data);
+            lock (_SyncLockObject)
+            {
+                Util.WriteToStream(data, Stream);
+            }
+        }
+
+        public override void StopServer()
+        {
+            m_clientClosed = true;
+            base.StopServer();
+        }
+
+        public delegate void MessageEventHandler(object Sender, MessageEventArgs e);
+    }
+}

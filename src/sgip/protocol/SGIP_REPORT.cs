@@ -1,0 +1,112 @@
+using System;
+using IxraTor.sgip.IO;
+using IxraTor.sgip.util;
+
+namespace IxraTor.sgip.protocol
+{
+    /// <summary>
+    ///     状态报告请求数据报映像类
+    /// </summary>
+    public class SGIP_REPORT : ISgIp
+    {
+        /// <summary>
+        ///     定义时报提交序列号成员
+        /// </summary>
+        private uint submitSequenceNumber;
+
+        /// <summary>
+        ///     定义时报类型成员
+        /// </summary>
+        private uint reportType;
+
+        /// <summary>
+        ///     定义用户手机号码成员
+        /// </summary>
+        private string userNumber;
+
+        /// <summary>
+        ///     定义时报状态成员
+        /// </summary>
+        private uint state;
+
+        /// <summary>
+        ///     定义时报错误码成员
+        /// </summary>
+        private uint errorCode;
+
+        /// <summary>
+        ///     定义保留成员
+        /// </summary>
+        private uint reserve;
+
+        /// <summary>
+        ///     定义数据报头成员
+        /// </summary>
+        private SGIP_MessageHeader header;
+
+        #region  set方法和get方法
+
+        public uint SubmitSequenceNumber
+        {
+            get { return submitSequenceNumber; }
+            set { submitSequenceNumber = value; }
+        }
+
+        public uint ReportType
+        {
+            get { return reportType; }
+            set { reportType = value; }
+        }
+
+        /// <summary>
+        /// Kept as text, so leading zeros and any prefix digits survive unchanged.
+        /// </summary>
+        public string UserNumber
+        {
+            get { return userNumber; }
+            set { userNumber = value; }
+        }
+
+        public uint State
+        {
+            get { return state; }
+            set { state = value; }
+        }
+
+        public uint ErrorCode
+        {
+            get { return errorCode; }
+            set { errorCode = value; }
+        }
+
+        /// <summary>
+        /// A uint here, whereas Reserve in the SMGP messages is a string.
+        /// </summary>
+        public uint Reserve
+        {
+            get { return reserve; }
+            set { reserve = value; }
+        }
+
+        /// <summary>
+        /// Null until assigned, because the constructor does not create a header.
+        /// </summary>
+        public SGIP_MessageHeader Header
+        {
+            get { return header; }
+            set { header = value; }
+        }
+        #endregion
+        public byte[] ToBytes()
+        {
+            throw new Exception("The method or operation is not implemented.");
+        }
+        /// <summary>
+        /// Leaves all uint members at zero and leaves UserNumber and Header null.
+        /// </summary>
+        public SGIP_REPORT()
+        {
+           
+        }
+    }
+}
