@@ -95,7 +95,6 @@ namespace IxraTor.server
                         {
                             sessionSocket.Close();
                         }
-                        m_clientClosed = true;
                     }
                     if (OnCLientCLoseException != null)
                     {

@@ -118,7 +118,6 @@ namespace IxraTor.server
                         {
                             socket.Close();
                         }
-                        m_clientClosed = true;
                     }
 
                     if (OnCLientCLoseException != null)

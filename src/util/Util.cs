@@ -329,6 +329,25 @@ namespace IxraTor.util
         #endregion
 
         /// <summary>
+        /// 按信息格式取短信内容的编码：0、2、4为ASCII串，8为UCS2编码，其它(如15:含GB汉字)为gb2312
+        /// </summary>
+        /// <param name="msgFormat">信息格式</param>
+        public static Encoding GetMsgEncoding(uint msgFormat)
+        {
+            switch (msgFormat)
+            {
+                case 0:
+                case 2:
+                case 4:
+                    return Encoding.ASCII;
+                case 8:
+                    return Encoding.BigEndianUnicode;
+                default:
+                    return Encoding.GetEncoding("gb2312");//GB汉字
+            }
+        }
+
+        /// <summary>
         /// 字符串md5算法散列
         /// </summary>
         /// <param name="str"></param>

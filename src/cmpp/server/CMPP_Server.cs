@@ -95,6 +95,7 @@ namespace IxraTor.cmpp.server
                             OnCLientCLoseException(this, new IxraTor.events.MessageEventArgs());
                         }
                         #endregion
+                        break;
                     }
                 }
                 catch (SocketException se3)
@@ -116,12 +117,12 @@ namespace IxraTor.cmpp.server
                             OnCLientCLoseException(this, new IxraTor.events.MessageEventArgs());
                         }
                         #endregion
+                        break;
                     }
                 }
                 catch (Exception)
                 {
                     {
-                        m_clientClosed = true;
                         if (m_Socket != null)
                         {
                             if (m_Socket.Connected) m_Socket.Close();
@@ -137,7 +138,7 @@ namespace IxraTor.cmpp.server
                             OnCLientCLoseException(this, new IxraTor.events.MessageEventArgs());
                         }
                         #endregion
-
+                        break;
                     }
                 }
 

@@ -1,6 +1,3 @@
-using IxraTor.protocol.smgp.status;
-
-
 namespace IxraTor.protocol.smgp
 {
     /// <summary>

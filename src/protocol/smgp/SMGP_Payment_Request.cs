@@ -1,8 +1,6 @@
 using IxraTor;
 using IxraTor.protocol.smgp.extend;
-using IxraTor.sgip.IO;
 using IxraTor.sgip.protocol;
-using IxraTor.sgip.util;
 
 namespace IxraTor.protocol.smgp
 {

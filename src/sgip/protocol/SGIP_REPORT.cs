@@ -1,6 +1,4 @@
 using System;
-using IxraTor.sgip.IO;
-using IxraTor.sgip.util;
 
 namespace IxraTor.sgip.protocol
 {

@@ -1,6 +1,3 @@
-using IxraTor.sgip.IO;
-using IxraTor.sgip.util;
-
 namespace IxraTor.sgip.protocol
 {
     /// <summary>
