@@ -66,21 +66,21 @@ namespace IxraTor.util
                 char d = swap[0];
                 char u = swap[1];
 
-                string shiwei = Convert.ToString((int)d, 2);
-                string gewei = Convert.ToString((int)u, 2);
+                string shiwei = Convert.ToString(d - '0', 2);
+                string gewei = Convert.ToString(u - '0', 2);
                 
                 //补0成4位
                 if (shiwei.Length < 4)
                 {
-                    shiwei = shiwei.PadLeft(4 - shiwei.Length, '0');
+                    shiwei = shiwei.PadLeft(4, '0');
                 }
 
                 if (gewei.Length < 4)
                 {
-                    gewei = gewei.PadLeft(4 - gewei.Length, '0');
+                    gewei = gewei.PadLeft(4, '0');
                 }
 
-              
+                bcd.Append(shiwei).Append(gewei);
             }
 
             return bcd.ToString();
@@ -169,43 +169,34 @@ namespace IxraTor.util
             return "0x" + Convert.ToString(hexInt, 16);
         }
 
-        //根据网关代码、时间与序列号、字符串表达的一个唯一的Message_Id
+        //根据网关代码、时间与序列号、字符串表达的一个唯一的Message_Id：
+        //月 bit 60-63，日 55-59，小时 50-54，分钟 44-49，秒 38-43，网关代码 16-37，序列号 0-15
         public static ulong MakeMsgId(int month, int date, int hour, int minute,
                                       int second, int gateWayCode, int serNum)
         {
-            byte[] res = new Byte[8 * 8];
-            byte[] resTmp = new Byte[4];
+            ulong res = 0;
             //月
-            resTmp = BitConverter.GetBytes(month);
-            Array.Reverse(resTmp);
-            Buffer.BlockCopy(resTmp, 0, res, 60, resTmp.Length);
+            res |= (ulong)month << 60;
 
             //日
-            resTmp = BitConverter.GetBytes(date);
-            Array.Reverse(resTmp);
-            Buffer.BlockCopy(resTmp, 0, res, 55, resTmp.Length);
+            res |= (ulong)date << 55;
 
             //小时
-            resTmp = BitConverter.GetBytes(hour);
-            Array.Reverse(resTmp);
-            Buffer.BlockCopy(resTmp, 0, res, 50, resTmp.Length);
+            res |= (ulong)hour << 50;
 
             //分钟
-            resTmp = BitConverter.GetBytes(minute);
-            Array.Reverse(resTmp);
-            Buffer.BlockCopy(resTmp, 0, res, 38, resTmp.Length);
+            res |= (ulong)minute << 44;
+
+            //秒
+            res |= (ulong)second << 38;
 
             //网关代码
-            resTmp = BitConverter.GetBytes(gateWayCode);
-            Array.Reverse(resTmp);
-            Buffer.BlockCopy(resTmp, 0, res, 16, resTmp.Length);
+            res |= (ulong)(gateWayCode & 0x3FFFFF) << 16;
 
             //序列号
-            resTmp = BitConverter.GetBytes(serNum);
-            Array.Reverse(resTmp);
-            Buffer.BlockCopy(resTmp, 0, res, 0, resTmp.Length);
+            res |= (ulong)(serNum & 0xFFFF);
 
-            return BitConverter.ToUInt64(res, 0);
+            return res;
         }
 
         /// <summary>

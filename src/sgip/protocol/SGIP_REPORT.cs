@@ -95,9 +95,48 @@ namespace IxraTor.sgip.protocol
             set { header = value; }
         }
         #endregion
+        /// <summary>
+        /// 将SGIP_REPORT转换为64字节的数据包：消息头之后为 SubmitSequenceNumber 12、ReportType 1、
+        /// UserNumber 21、State 1、ErrorCode 1、Reserve 8。SubmitSequenceNumber与Reserve各写入其最后4个字节。
+        /// </summary>
         public byte[] ToBytes()
         {
-            throw new Exception("The method or operation is not implemented.");
+            int position = 0;
+            byte[] resultBytes = new byte[SGIP_MessageHeader.Length + 44];
+
+            this.header.TotalLength = (UInt32)resultBytes.Length;
+            Buffer.BlockCopy(this.header.ToBytes(), 0, resultBytes, position, SGIP_MessageHeader.Length);
+            position += SGIP_MessageHeader.Length;
+
+            //SubmitSequenceNumber
+            byte[] tempBytes = BitConverter.GetBytes(this.submitSequenceNumber);
+            Array.Reverse(tempBytes);
+            Buffer.BlockCopy(tempBytes, 0, resultBytes, position + 8, 4);
+            position += 12;
+
+            //ReportType
+            resultBytes[position] = (byte)this.reportType;
+            position += 1;
+
+            //UserNumber
+            tempBytes = System.Text.Encoding.ASCII.GetBytes(this.userNumber);
+            Buffer.BlockCopy(tempBytes, 0, resultBytes, position, tempBytes.Length);
+            position += 21;
+
+            //State
+            resultBytes[position] = (byte)this.state;
+            position += 1;
+
+            //ErrorCode
+            resultBytes[position] = (byte)this.errorCode;
+            position += 1;
+
+            //Reserve
+            tempBytes = BitConverter.GetBytes(this.reserve);
+            Array.Reverse(tempBytes);
+            Buffer.BlockCopy(tempBytes, 0, resultBytes, position + 4, 4);
+
+            return resultBytes;
         }
         /// <summary>
         /// Leaves all uint members at zero and leaves UserNumber and Header null.
