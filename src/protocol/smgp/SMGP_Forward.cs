@@ -1,3 +1,4 @@
+using System;
 using System.Security.Cryptography;
 using IxraTor.util;
 using IxraTor.protocol;
@@ -73,17 +74,202 @@ namespace IxraTor.protocol.smgp
         public string MsgContent { get { return msgContent; } set { msgContent = value; } }
         public string Reserve { get { return reserve; } set { reserve = value; } }
 
+        /// <summary>
+        /// 除短消息内容以外的消息体长度
+        /// </summary>
+        public const int Length = 160;
+
         public SMGP_Forward(byte[] bytes)
         {
+            int position = 0;
+
+            //msgID
+            this.msgID = System.Text.Encoding.ASCII.GetString(bytes, position, 10);
+            position += 10;
+
+            //destSMGWNo
+            this.destSMGWNo = System.Text.Encoding.ASCII.GetString(bytes, position, 6);
+            position += 6;
+
+            //srcSMGWNo
+            this.srcSMGWNo = System.Text.Encoding.ASCII.GetString(bytes, position, 6);
+            position += 6;
+
+            //sMCNo
+            this.sMCNo = System.Text.Encoding.ASCII.GetString(bytes, position, 6);
+            position += 6;
+
+            //msgType
+            this.msgType = bytes[position];
+            position += 1;
+
+            //reportFlag
+            this.reportFlag = bytes[position];
+            position += 1;
+
+            //priority
+            this.priority = bytes[position];
+            position += 1;
+
+            //serviceID
+            this.serviceID = System.Text.Encoding.ASCII.GetString(bytes, position, 10);
+            position += 10;
+
+            //feeType
+            this.feeType = System.Text.Encoding.ASCII.GetString(bytes, position, 2);
+            position += 2;
+
+            //feeCode
+            this.feeCode = System.Text.Encoding.ASCII.GetString(bytes, position, 6);
+            position += 6;
+
+            //fixedFee
+            this.fixedFee = System.Text.Encoding.ASCII.GetString(bytes, position, 6);
+            position += 6;
+
+            //msgFormat
+            this.msgFormat = bytes[position];
+            position += 1;
+
+            //validTime
+            this.validTime = System.Text.Encoding.ASCII.GetString(bytes, position, 16);
+            position += 16;
+
+            //atTime
+            this.atTime = System.Text.Encoding.ASCII.GetString(bytes, position, 16);
+            position += 16;
+
+            //srcTermID
+            this.srcTermID = System.Text.Encoding.ASCII.GetString(bytes, position, 21);
+            position += 21;
+
+            //destTermID
+            this.destTermID = System.Text.Encoding.ASCII.GetString(bytes, position, 21);
+            position += 21;
+
+            //chargeTermID
+            this.chargeTermID = System.Text.Encoding.ASCII.GetString(bytes, position, 21);
+            position += 21;
+
+            //msgLength
+            this.msgLength = bytes[position];
+            position += 1;
+
+            //msgContent
+            this.msgContent = Util.GetMsgEncoding(this.msgFormat).GetString(bytes, position, (int)this.msgLength);
+            position += (int)this.msgLength;
+
+            //reserve
+            this.reserve = System.Text.Encoding.ASCII.GetString(bytes, position, 8);
         }
 
         public SMGP_Forward()
         { 
         }
 
+        /// <summary>
+        /// 将SMGP_Forward 转换为 byte，短消息内容按MsgFormat编码，MsgLength为编码后的字节数
+        /// </summary>
+        /// <returns>byte[]</returns>
         public byte[] ToBytes()
         {
-            return null;
+            int position = 0;
+            byte[] tempBytes;
+            byte[] msgContentBytes = Util.GetMsgEncoding(this.msgFormat).GetBytes(this.msgContent);
+            byte[] resultBytes = new byte[Length + msgContentBytes.Length];
+
+            //msgID
+            tempBytes = System.Text.Encoding.ASCII.GetBytes(this.msgID);
+            Buffer.BlockCopy(tempBytes, 0, resultBytes, position, tempBytes.Length);
+            position += 10;
+
+            //destSMGWNo
+            tempBytes = System.Text.Encoding.ASCII.GetBytes(this.destSMGWNo);
+            Buffer.BlockCopy(tempBytes, 0, resultBytes, position, tempBytes.Length);
+            position += 6;
+
+            //srcSMGWNo
+            tempBytes = System.Text.Encoding.ASCII.GetBytes(this.srcSMGWNo);
+            Buffer.BlockCopy(tempBytes, 0, resultBytes, position, tempBytes.Length);
+            position += 6;
+
+            //sMCNo
+            tempBytes = System.Text.Encoding.ASCII.GetBytes(this.sMCNo);
+            Buffer.BlockCopy(tempBytes, 0, resultBytes, position, tempBytes.Length);
+            position += 6;
+
+            //msgType
+            resultBytes[position] = (byte)this.msgType;
+            position += 1;
+
+            //reportFlag
+            resultBytes[position] = (byte)this.reportFlag;
+            position += 1;
+
+            //priority
+            resultBytes[position] = (byte)this.priority;
+            position += 1;
+
+            //serviceID
+            tempBytes = System.Text.Encoding.ASCII.GetBytes(this.serviceID);
+            Buffer.BlockCopy(tempBytes, 0, resultBytes, position, tempBytes.Length);
+            position += 10;
+
+            //feeType
+            tempBytes = System.Text.Encoding.ASCII.GetBytes(this.feeType);
+            Buffer.BlockCopy(tempBytes, 0, resultBytes, position, tempBytes.Length);
+            position += 2;
+
+            //feeCode
+            tempBytes = System.Text.Encoding.ASCII.GetBytes(this.feeCode);
+            Buffer.BlockCopy(tempBytes, 0, resultBytes, position, tempBytes.Length);
+            position += 6;
+
+            //fixedFee
+            tempBytes = System.Text.Encoding.ASCII.GetBytes(this.fixedFee);
+            Buffer.BlockCopy(tempBytes, 0, resultBytes, position, tempBytes.Length);
+            position += 6;
+
+            //msgFormat
+            resultBytes[position] = (byte)this.msgFormat;
+            position += 1;
+
+            //validTime
+            tempBytes = System.Text.Encoding.ASCII.GetBytes(this.validTime);
+            Buffer.BlockCopy(tempBytes, 0, resultBytes, position, tempBytes.Length);
+            position += 16;
+
+            //atTime
+            tempBytes = System.Text.Encoding.ASCII.GetBytes(this.atTime);
+            Buffer.BlockCopy(tempBytes, 0, resultBytes, position, tempBytes.Length);
+            position += 16;
+
+            //srcTermID
+            tempBytes = System.Text.Encoding.ASCII.GetBytes(this.srcTermID);
+            Buffer.BlockCopy(tempBytes, 0, resultBytes, position, tempBytes.Length);
+            position += 21;
+
+            //destTermID
+            tempBytes = System.Text.Encoding.ASCII.GetBytes(this.destTermID);
+            Buffer.BlockCopy(tempBytes, 0, resultBytes, position, tempBytes.Length);
+            position += 21;
+
+            //chargeTermID
+            tempBytes = System.Text.Encoding.ASCII.GetBytes(this.chargeTermID);
+            Buffer.BlockCopy(tempBytes, 0, resultBytes, position, tempBytes.Length);
+            position += 21;
+
+            //msgLength, msgContent
+            resultBytes[position] = (byte)msgContentBytes.Length;
+            position += 1;
+            Buffer.BlockCopy(msgContentBytes, 0, resultBytes, position, msgContentBytes.Length);
+            position += msgContentBytes.Length;
+
+            //reserve
+            tempBytes = System.Text.Encoding.ASCII.GetBytes(this.reserve);
+            Buffer.BlockCopy(tempBytes, 0, resultBytes, position, tempBytes.Length);
+
+            return resultBytes;
         }
     }
 }

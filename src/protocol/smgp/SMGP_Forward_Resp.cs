@@ -1,3 +1,4 @@
+using System;
 using System.Security.Cryptography;
 using IxraTor.util;
 using IxraTor.protocol;
@@ -14,8 +15,21 @@ namespace IxraTor.protocol.smgp
         public string MsgID { get { return msgID; } set { msgID = value; } }
         public uint Status { get { return status; } set { status = value; } }
 
+        public const int Length = 14;
+
         public SMGP_Forward_Resp(byte[] bytes)
         {
+            int position = 0;
+
+            //msgID
+            this.msgID = System.Text.Encoding.ASCII.GetString(bytes, position, 10);
+            position += 10;
+
+            //status
+            byte[] tempBytes = new byte[4];
+            Buffer.BlockCopy(bytes, position, tempBytes, 0, 4);
+            Array.Reverse(tempBytes);
+            this.status = BitConverter.ToUInt32(tempBytes, 0);
         }
 
         public SMGP_Forward_Resp()
@@ -24,7 +38,21 @@ namespace IxraTor.protocol.smgp
 
         public byte[] ToBytes()
         {
-            return null;
+            int position = 0;
+            byte[] tempBytes;
+            byte[] resultBytes = new byte[Length];
+
+            //msgID
+            tempBytes = System.Text.Encoding.ASCII.GetBytes(this.msgID);
+            Buffer.BlockCopy(tempBytes, 0, resultBytes, position, tempBytes.Length);
+            position += 10;
+
+            //status
+            tempBytes = BitConverter.GetBytes(this.status);
+            Array.Reverse(tempBytes);
+            Buffer.BlockCopy(tempBytes, 0, resultBytes, position, 4);
+
+            return resultBytes;
         }
     }
 }

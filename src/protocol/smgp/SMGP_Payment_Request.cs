@@ -1,3 +1,4 @@
+using System;
 using IxraTor;
 using IxraTor.protocol.smgp.extend;
 using IxraTor.sgip.protocol;
@@ -9,6 +10,10 @@ namespace IxraTor.protocol.smgp
     /// </summary>
     public class SMGP_Payment_Request
     {
+        /// <summary>
+        /// 消息体长度
+        /// </summary>
+        public const int Length = 175;
         
         /// <summary>
         /// 计费消息流水号
@@ -409,10 +414,195 @@ namespace IxraTor.protocol.smgp
         
         public SMGP_Payment_Request(byte[] bytes)
         {
+            int position = 0;
+
+            //payMsgID
+            this.payMsgID = System.Text.Encoding.ASCII.GetString(bytes, position, 10);
+            position += 10;
+
+            //payMsgType
+            this.payMsgType = bytes[position];
+            position += 1;
+
+            //chargeTermID
+            this.chargeTermID = System.Text.Encoding.ASCII.GetString(bytes, position, 21);
+            position += 21;
+
+            //sPCode
+            this.sPCode = System.Text.Encoding.ASCII.GetString(bytes, position, 8);
+            position += 8;
+
+            //srcTermID
+            this.srcTermID = System.Text.Encoding.ASCII.GetString(bytes, position, 21);
+            position += 21;
+
+            //destTermID
+            this.destTermID = System.Text.Encoding.ASCII.GetString(bytes, position, 21);
+            position += 21;
+
+            //serviceID
+            this.serviceID = System.Text.Encoding.ASCII.GetString(bytes, position, 10);
+            position += 10;
+
+            //feeType
+            this.feeType = System.Text.Encoding.ASCII.GetString(bytes, position, 2);
+            position += 2;
+
+            //feeCode
+            this.feeCode = System.Text.Encoding.ASCII.GetString(bytes, position, 6);
+            position += 6;
+
+            //fixedFee
+            this.fixedFee = System.Text.Encoding.ASCII.GetString(bytes, position, 6);
+            position += 6;
+
+            //priority
+            this.priority = System.Text.Encoding.ASCII.GetString(bytes, position, 1);
+            position += 1;
+
+            //msgLength
+            this.msgLength = bytes[position];
+            position += 1;
+
+            //areaCode
+            this.areaCode = System.Text.Encoding.ASCII.GetString(bytes, position, 4);
+            position += 4;
+
+            //sMGNo
+            this.sMGNo = System.Text.Encoding.ASCII.GetString(bytes, position, 6);
+            position += 6;
+
+            //nxtNwkNd
+            this.nxtNwkNd = System.Text.Encoding.ASCII.GetString(bytes, position, 6);
+            position += 6;
+
+            //preNwkNd
+            this.preNwkNd = System.Text.Encoding.ASCII.GetString(bytes, position, 6);
+            position += 6;
+
+            //recvTime
+            this.recvTime = System.Text.Encoding.ASCII.GetString(bytes, position, 18);
+            position += 18;
+
+            //doneTime
+            this.doneTime = System.Text.Encoding.ASCII.GetString(bytes, position, 18);
+            position += 18;
+
+            //cdrType
+            this.cdrType = bytes[position];
+            position += 1;
+
+            //reserve
+            this.reserve = System.Text.Encoding.ASCII.GetString(bytes, position, 8);
         }
+
+        /// <summary>
+        /// 将SMGP_Payment_Request 转换为 byte
+        /// </summary>
+        /// <returns>byte[]</returns>
         public byte[] ToBytes()
         {
-            return null;
+            int position = 0;
+            byte[] tempBytes;
+            byte[] resultBytes = new byte[Length];
+
+            //payMsgID
+            tempBytes = System.Text.Encoding.ASCII.GetBytes(this.payMsgID);
+            Buffer.BlockCopy(tempBytes, 0, resultBytes, position, tempBytes.Length);
+            position += 10;
+
+            //payMsgType
+            resultBytes[position] = (byte)this.payMsgType;
+            position += 1;
+
+            //chargeTermID
+            tempBytes = System.Text.Encoding.ASCII.GetBytes(this.chargeTermID);
+            Buffer.BlockCopy(tempBytes, 0, resultBytes, position, tempBytes.Length);
+            position += 21;
+
+            //sPCode
+            tempBytes = System.Text.Encoding.ASCII.GetBytes(this.sPCode);
+            Buffer.BlockCopy(tempBytes, 0, resultBytes, position, tempBytes.Length);
+            position += 8;
+
+            //srcTermID
+            tempBytes = System.Text.Encoding.ASCII.GetBytes(this.srcTermID);
+            Buffer.BlockCopy(tempBytes, 0, resultBytes, position, tempBytes.Length);
+            position += 21;
+
+            //destTermID
+            tempBytes = System.Text.Encoding.ASCII.GetBytes(this.destTermID);
+            Buffer.BlockCopy(tempBytes, 0, resultBytes, position, tempBytes.Length);
+            position += 21;
+
+            //serviceID
+            tempBytes = System.Text.Encoding.ASCII.GetBytes(this.serviceID);
+            Buffer.BlockCopy(tempBytes, 0, resultBytes, position, tempBytes.Length);
+            position += 10;
+
+            //feeType
+            tempBytes = System.Text.Encoding.ASCII.GetBytes(this.feeType);
+            Buffer.BlockCopy(tempBytes, 0, resultBytes, position, tempBytes.Length);
+            position += 2;
+
+            //feeCode
+            tempBytes = System.Text.Encoding.ASCII.GetBytes(this.feeCode);
+            Buffer.BlockCopy(tempBytes, 0, resultBytes, position, tempBytes.Length);
+            position += 6;
+
+            //fixedFee
+            tempBytes = System.Text.Encoding.ASCII.GetBytes(this.fixedFee);
+            Buffer.BlockCopy(tempBytes, 0, resultBytes, position, tempBytes.Length);
+            position += 6;
+
+            //priority
+            tempBytes = System.Text.Encoding.ASCII.GetBytes(this.priority);
+            Buffer.BlockCopy(tempBytes, 0, resultBytes, position, tempBytes.Length);
+            position += 1;
+
+            //msgLength
+            resultBytes[position] = (byte)this.msgLength;
+            position += 1;
+
+            //areaCode
+            tempBytes = System.Text.Encoding.ASCII.GetBytes(this.areaCode);
+            Buffer.BlockCopy(tempBytes, 0, resultBytes, position, tempBytes.Length);
+            position += 4;
+
+            //sMGNo
+            tempBytes = System.Text.Encoding.ASCII.GetBytes(this.sMGNo);
+            Buffer.BlockCopy(tempBytes, 0, resultBytes, position, tempBytes.Length);
+            position += 6;
+
+            //nxtNwkNd
+            tempBytes = System.Text.Encoding.ASCII.GetBytes(this.nxtNwkNd);
+            Buffer.BlockCopy(tempBytes, 0, resultBytes, position, tempBytes.Length);
+            position += 6;
+
+            //preNwkNd
+            tempBytes = System.Text.Encoding.ASCII.GetBytes(this.preNwkNd);
+            Buffer.BlockCopy(tempBytes, 0, resultBytes, position, tempBytes.Length);
+            position += 6;
+
+            //recvTime
+            tempBytes = System.Text.Encoding.ASCII.GetBytes(this.recvTime);
+            Buffer.BlockCopy(tempBytes, 0, resultBytes, position, tempBytes.Length);
+            position += 18;
+
+            //doneTime
+            tempBytes = System.Text.Encoding.ASCII.GetBytes(this.doneTime);
+            Buffer.BlockCopy(tempBytes, 0, resultBytes, position, tempBytes.Length);
+            position += 18;
+
+            //cdrType
+            resultBytes[position] = (byte)this.cdrType;
+            position += 1;
+
+            //reserve
+            tempBytes = System.Text.Encoding.ASCII.GetBytes(this.reserve);
+            Buffer.BlockCopy(tempBytes, 0, resultBytes, position, tempBytes.Length);
+
+            return resultBytes;
         }
     }
 }

@@ -1,7 +1,14 @@
+using System;
+
 namespace IxraTor.protocol.smgp
 {
     public class SMGP_Query_Resp
     {
+        /// <summary>
+        /// 消息体长度：QueryTime 8、QueryType 1、QueryCode 10、8个4字节的计数、Reverse 8
+        /// </summary>
+        public const int Length = 59;
+
         private string queryTime;
         private uint queryType;
         private string queryCode;
@@ -92,6 +99,71 @@ namespace IxraTor.protocol.smgp
 
         public SMGP_Query_Resp(byte[] bytes)
         {
+            int position = 0;
+
+            //queryTime
+            this.queryTime = System.Text.Encoding.ASCII.GetString(bytes, position, 8);
+            position += 8;
+
+            //queryType
+            this.queryType = bytes[position];
+            position += 1;
+
+            //queryCode
+            this.queryCode = System.Text.Encoding.ASCII.GetString(bytes, position, 10);
+            position += 10;
+
+            //mT_TLMsg
+            byte[] tempBytes = new byte[4];
+            Buffer.BlockCopy(bytes, position, tempBytes, 0, 4);
+            Array.Reverse(tempBytes);
+            this.mT_TLMsg = BitConverter.ToUInt32(tempBytes, 0);
+            position += 4;
+
+            //mT_TLUsr
+            Buffer.BlockCopy(bytes, position, tempBytes, 0, 4);
+            Array.Reverse(tempBytes);
+            this.mT_TLUsr = BitConverter.ToUInt32(tempBytes, 0);
+            position += 4;
+
+            //mT_Scsp
+            Buffer.BlockCopy(bytes, position, tempBytes, 0, 4);
+            Array.Reverse(tempBytes);
+            this.mT_Scsp = BitConverter.ToUInt32(tempBytes, 0);
+            position += 4;
+
+            //mT_WT
+            Buffer.BlockCopy(bytes, position, tempBytes, 0, 4);
+            Array.Reverse(tempBytes);
+            this.mT_WT = BitConverter.ToUInt32(tempBytes, 0);
+            position += 4;
+
+            //mT_FL
+            Buffer.BlockCopy(bytes, position, tempBytes, 0, 4);
+            Array.Reverse(tempBytes);
+            this.mT_FL = BitConverter.ToUInt32(tempBytes, 0);
+            position += 4;
+
+            //mO_Scs
+            Buffer.BlockCopy(bytes, position, tempBytes, 0, 4);
+            Array.Reverse(tempBytes);
+            this.mO_Scs = BitConverter.ToUInt32(tempBytes, 0);
+            position += 4;
+
+            //mO_WT
+            Buffer.BlockCopy(bytes, position, tempBytes, 0, 4);
+            Array.Reverse(tempBytes);
+            this.mO_WT = BitConverter.ToUInt32(tempBytes, 0);
+            position += 4;
+
+            //mO_FL
+            Buffer.BlockCopy(bytes, position, tempBytes, 0, 4);
+            Array.Reverse(tempBytes);
+            this.mO_FL = BitConverter.ToUInt32(tempBytes, 0);
+            position += 4;
+
+            //reverse
+            this.reverse = System.Text.Encoding.ASCII.GetString(bytes, position, 8);
         }
         public SMGP_Query_Resp()
         {
@@ -103,8 +175,77 @@ namespace IxraTor.protocol.smgp
         /// <returns>byte[]</returns>
         public byte[] ToBytes()
         {
-            return null;
+            int position = 0;
+            byte[] tempBytes;
+            byte[] resultBytes = new byte[Length];
 
+            //queryTime
+            tempBytes = System.Text.Encoding.ASCII.GetBytes(this.queryTime);
+            Buffer.BlockCopy(tempBytes, 0, resultBytes, position, tempBytes.Length);
+            position += 8;
+
+            //queryType
+            resultBytes[position] = (byte)this.queryType;
+            position += 1;
+
+            //queryCode
+            tempBytes = System.Text.Encoding.ASCII.GetBytes(this.queryCode);
+            Buffer.BlockCopy(tempBytes, 0, resultBytes, position, tempBytes.Length);
+            position += 10;
+
+            //mT_TLMsg
+            tempBytes = BitConverter.GetBytes(this.mT_TLMsg);
+            Array.Reverse(tempBytes);
+            Buffer.BlockCopy(tempBytes, 0, resultBytes, position, 4);
+            position += 4;
+
+            //mT_TLUsr
+            tempBytes = BitConverter.GetBytes(this.mT_TLUsr);
+            Array.Reverse(tempBytes);
+            Buffer.BlockCopy(tempBytes, 0, resultBytes, position, 4);
+            position += 4;
+
+            //mT_Scsp
+            tempBytes = BitConverter.GetBytes(this.mT_Scsp);
+            Array.Reverse(tempBytes);
+            Buffer.BlockCopy(tempBytes, 0, resultBytes, position, 4);
+            position += 4;
+
+            //mT_WT
+            tempBytes = BitConverter.GetBytes(this.mT_WT);
+            Array.Reverse(tempBytes);
+            Buffer.BlockCopy(tempBytes, 0, resultBytes, position, 4);
+            position += 4;
+
+            //mT_FL
+            tempBytes = BitConverter.GetBytes(this.mT_FL);
+            Array.Reverse(tempBytes);
+            Buffer.BlockCopy(tempBytes, 0, resultBytes, position, 4);
+            position += 4;
+
+            //mO_Scs
+            tempBytes = BitConverter.GetBytes(this.mO_Scs);
+            Array.Reverse(tempBytes);
+            Buffer.BlockCopy(tempBytes, 0, resultBytes, position, 4);
+            position += 4;
+
+            //mO_WT
+            tempBytes = BitConverter.GetBytes(this.mO_WT);
+            Array.Reverse(tempBytes);
+            Buffer.BlockCopy(tempBytes, 0, resultBytes, position, 4);
+            position += 4;
+
+            //mO_FL
+            tempBytes = BitConverter.GetBytes(this.mO_FL);
+            Array.Reverse(tempBytes);
+            Buffer.BlockCopy(tempBytes, 0, resultBytes, position, 4);
+            position += 4;
+
+            //reverse
+            tempBytes = System.Text.Encoding.ASCII.GetBytes(this.reverse);
+            Buffer.BlockCopy(tempBytes, 0, resultBytes, position, tempBytes.Length);
+
+            return resultBytes;
         }
     }
 }

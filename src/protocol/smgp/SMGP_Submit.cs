@@ -9,7 +9,7 @@ namespace IxraTor.protocol.smgp
     public class SMGP_Submit
     {
         //消息长度
-        public const int Length = 99;
+        public const int Length = 114;
 
         /// <summary>
         /// 信息类型:消息类型参考见附录A。0、3-9为预留。
@@ -579,6 +579,11 @@ namespace IxraTor.protocol.smgp
             Buffer.BlockCopy(tempBytes, 0, resultBytes, position, tempBytes.Length);
             position += 17;
 
+            //atTime
+            tempBytes = System.Text.Encoding.ASCII.GetBytes(this.atTime);
+            Buffer.BlockCopy(tempBytes, 0, resultBytes, position, tempBytes.Length);
+            position += 17;
+
             //srcTermID
             tempBytes = System.Text.Encoding.ASCII.GetBytes(this.srcTermID);
             Buffer.BlockCopy(tempBytes, 0, resultBytes, position, tempBytes.Length);
@@ -593,10 +598,6 @@ namespace IxraTor.protocol.smgp
             resultBytes[position] = (byte)this.destTermIDCount;
             position += 1;
 
-            //DestUsrNum
-            resultBytes[position] = (byte)this.destTermIDCount;
-            position += 1;
-            
             foreach(string str in this.destTermID)
             {
                 //destTermID
@@ -605,9 +606,13 @@ namespace IxraTor.protocol.smgp
                 position += 21;
             }
 
+            //msgLength
+            resultBytes[position] = (byte)msgContentbytes.Length;
+            position += 1;
+
             //msgContent
             Buffer.BlockCopy(msgContentbytes, 0, resultBytes, position, msgContentbytes.Length);
-            position += (int)msgLength;
+            position += msgContentbytes.Length;
 
 
             //Reserve

@@ -26,6 +26,17 @@ namespace IxraTor.protocol.smgp
 
         public SMGP_Submit_Resp(byte[] bytes)
         {
+            int position = 0;
+
+            //msgID
+            this.msgID = System.Text.Encoding.ASCII.GetString(bytes, position, 10);
+            position += 10;
+
+            //status
+            byte[] tempBytes = new byte[4];
+            Buffer.BlockCopy(bytes, position, tempBytes, 0, 4);
+            Array.Reverse(tempBytes);
+            this.status = BitConverter.ToUInt32(tempBytes, 0);
         }
 
         public SMGP_Submit_Resp()

@@ -1,3 +1,5 @@
+using System;
+
 namespace IxraTor.protocol.smgp.extend
 {
     /// <summary>
@@ -6,6 +8,11 @@ namespace IxraTor.protocol.smgp.extend
     /// </summary>
     public class Payment_Affirm
     {
+        /// <summary>
+        /// 消息体长度：PayMsgID 10、ReportStatus 1、FeeAddr 6、Feserve 8
+        /// </summary>
+        public const int Length = 25;
+
         /// <summary>
         /// 计费消息流水号
         /// </summary>
@@ -83,6 +90,22 @@ namespace IxraTor.protocol.smgp.extend
 
         public Payment_Affirm(byte[] bytes)
         {
+            int position = 0;
+
+            //payMsgID
+            this.payMsgID = System.Text.Encoding.ASCII.GetString(bytes, position, 10);
+            position += 10;
+
+            //reportStatus
+            this.reportStatus = bytes[position];
+            position += 1;
+
+            //feeAddr
+            this.feeAddr = System.Text.Encoding.ASCII.GetString(bytes, position, 6);
+            position += 6;
+
+            //feserve
+            this.feserve = System.Text.Encoding.ASCII.GetString(bytes, position, 8);
         }
 
         /// <summary>
@@ -92,9 +115,35 @@ namespace IxraTor.protocol.smgp.extend
         {
         }
 
+        /// <summary>
+        /// 将Payment_Affirm 转换为 byte
+        /// </summary>
+        /// <returns>byte[]</returns>
         public byte[] ToBytes()
         {
-            return null;
+            int position = 0;
+            byte[] tempBytes;
+            byte[] resultBytes = new byte[Length];
+
+            //payMsgID
+            tempBytes = System.Text.Encoding.ASCII.GetBytes(this.payMsgID);
+            Buffer.BlockCopy(tempBytes, 0, resultBytes, position, tempBytes.Length);
+            position += 10;
+
+            //reportStatus
+            resultBytes[position] = (byte)this.reportStatus;
+            position += 1;
+
+            //feeAddr
+            tempBytes = System.Text.Encoding.ASCII.GetBytes(this.feeAddr);
+            Buffer.BlockCopy(tempBytes, 0, resultBytes, position, tempBytes.Length);
+            position += 6;
+
+            //feserve
+            tempBytes = System.Text.Encoding.ASCII.GetBytes(this.feserve);
+            Buffer.BlockCopy(tempBytes, 0, resultBytes, position, tempBytes.Length);
+
+            return resultBytes;
         }
     }
 }
