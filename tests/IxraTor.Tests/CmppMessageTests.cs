@@ -10,7 +10,7 @@ namespace IxraTor.Tests
 {
     public class CmppMessageTests
     {
-        private static uint ReadUInt32(byte[] bytes, int offset)
+        internal static uint ReadUInt32(byte[] bytes, int offset)
         {
             return (uint)(bytes[offset] << 24 | bytes[offset + 1] << 16 | bytes[offset + 2] << 8 | bytes[offset + 3]);
         }

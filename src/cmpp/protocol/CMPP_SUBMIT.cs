@@ -72,8 +72,18 @@ namespace IxraTor.cmpp.protocol
 
         public CMPP_SUBMIT(uint Sequence_Id)
         {
-            // Total_Length is set by ToBytes, once the content is encoded.
+            // Total_Length is set once the content is encoded, by ToBytes or ToString.
             _Header = new MessageHeader(12, CMPP_Command_Id.CMPP_SUBMIT, Sequence_Id);
+        }
+
+        /// <summary>
+        /// 按Msg_Fmt编码短信内容，并据此设置消息头的总长度
+        /// </summary>
+        private byte[] EncodeContent()
+        {
+            byte[] msgContentBytes = Util.GetMsgEncoding(this._Msg_Fmt).GetBytes(this._Msg_Content);
+            _Header.Total_Length = (uint)(12 + FixedBodyLength + 32 * _DestUsr_tl + msgContentBytes.Length);
+            return msgContentBytes;
         }
 
         /// <summary>
@@ -81,8 +91,7 @@ namespace IxraTor.cmpp.protocol
         /// </summary>
         public byte[] ToBytes()
         {
-            byte[] msgContentBytes = Util.GetMsgEncoding(this._Msg_Fmt).GetBytes(this._Msg_Content);
-            _Header.Total_Length = (uint)(12 + FixedBodyLength + 32 * _DestUsr_tl + msgContentBytes.Length);
+            byte[] msgContentBytes = EncodeContent();
 
             int position = 0;
             byte[] resultBytes = new byte[_Header.Total_Length];
@@ -176,6 +185,7 @@ namespace IxraTor.cmpp.protocol
         /// </summary>
         public override string ToString()
         {
+            EncodeContent();
             return @"[" + "\r\n" +
                    _Header.ToString() + "\r\n" +
                    string.Format("\tMessageBody:" + "\r\n" +
