@@ -14,7 +14,6 @@ namespace IxraTor.server
     public class SgipServer : ServerBasic
     {
         protected bool m_clientClosed;
-        private NetworkStream _NetworkStream;
         private object _SyncLockObject = new Object();
         private const int ReadChunkSize = 8192;
 
@@ -42,7 +41,7 @@ namespace IxraTor.server
                 sessionSocket = session.DataSocket;
                 while (!m_clientClosed)
                 {
-                    _NetworkStream = new NetworkStream(sessionSocket);
+                    NetworkStream _NetworkStream = new NetworkStream(sessionSocket);
                     bool isDisConnected = sessionSocket.Poll(-1, SelectMode.SelectRead);
                     if (isDisConnected)
                     {

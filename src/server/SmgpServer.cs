@@ -15,7 +15,6 @@ namespace IxraTor.server
 	{
         protected bool m_clientClosed;
         public  delegate void MessageEventHandler (object Sender, MessageEventArgs e);
-        private System.Net.Sockets.NetworkStream _NetworkStream;
 
         /// <summary>
         /// 响应事件
@@ -70,12 +69,12 @@ namespace IxraTor.server
                 socket = session.DataSocket;
                 while (!m_clientClosed)
                 {
-                    _NetworkStream = new NetworkStream(socket);
+                    NetworkStream _NetworkStream = new NetworkStream(socket);
                     if (socket.Poll(-1,System.Net.Sockets.SelectMode.SelectRead))
                     {
                         //接收数据包头
                         head = new byte[12];
-                        head = ReadFromStreamWithLock(12,this._NetworkStream);
+                        head = ReadFromStreamWithLock(12,_NetworkStream);
                         messageHeader = new IxraTor.protocol.smgp.SMGP_Message_Header(head);
                         
                         packetLength = messageHeader.PacketLength;
@@ -84,7 +83,7 @@ namespace IxraTor.server
                             throw new InvalidDataException();
                         }
 
-                        messageBodyRequest = this.ReadBodyFromStream(packetLength - head.Length, socket.ReceiveBufferSize);
+                        messageBodyRequest = this.ReadBodyFromStream(_NetworkStream, packetLength - head.Length, socket.ReceiveBufferSize);
 
                         messageRequest = new byte[head.Length + messageBodyRequest.Length];
                         Buffer.BlockCopy(head, 0, messageRequest, 0, head.Length);
@@ -175,14 +174,14 @@ namespace IxraTor.server
             }
         }
 
-        private byte[] ReadBodyFromStream(long length, int chunkSize)
+        private byte[] ReadBodyFromStream(NetworkStream stream, long length, int chunkSize)
         {
             using (MemoryStream body = new MemoryStream())
             {
                 while (length > 0)
                 {
                     int count = (int)Math.Min(length, Math.Max(chunkSize, 1));
-                    byte[] part = this.ReadFromStreamWithLock(count, this._NetworkStream);
+                    byte[] part = this.ReadFromStreamWithLock(count, stream);
                     body.Write(part, 0, part.Length);
                     length -= count;
                 }

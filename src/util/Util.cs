@@ -194,7 +194,7 @@ namespace IxraTor.util
             res |= (ulong)(gateWayCode & 0x3FFFFF) << 16;
 
             //序列号
-            res |= (ulong)(serNum & 0xFFFF);
+            res |= (ushort)serNum;
 
             return res;
         }

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
@@ -37,10 +38,10 @@ namespace IxraTor.Tests
         }
 
         /// <summary>
-        /// A first client sends and closes, which ends its session alone; a second client is
-        /// still served; StopServer stops listening.
+        /// A first client sends and closes, which ends its session alone; two clients connected
+        /// at once are then each served; StopServer stops listening.
         /// </summary>
-        private void ServesEachClientUntilItCloses(ServerBasic server, int port, List<Session> sessions, byte[] first, byte[] second)
+        private void ServesEachClientUntilItCloses(ServerBasic server, int port, List<Session> sessions, byte[] first, byte[] second, byte[] third)
         {
             server.LocalAddress = IPAddress.Loopback;
             server.StartServer();
@@ -54,13 +55,17 @@ namespace IxraTor.Tests
                 Assert.Empty(sessions);
 
                 using (TcpClient client = new TcpClient("127.0.0.1", port))
+                using (TcpClient other = new TcpClient("127.0.0.1", port))
                 {
-                    client.GetStream().Write(second, 0, second.Length);
-                    Assert.True(received.TryTake(out got, 5000));
-                    Assert.Equal(second, got);
+                    foreach (var sent in new[] { Tuple.Create(client, second), Tuple.Create(other, third), Tuple.Create(client, second) })
+                    {
+                        sent.Item1.GetStream().Write(sent.Item2, 0, sent.Item2.Length);
+                        Assert.True(received.TryTake(out got, 5000));
+                        Assert.Equal(sent.Item2, got);
+                    }
                     Thread.Sleep(200);
                     Assert.Empty(closed);
-                    Assert.Single(sessions);
+                    Assert.Equal(2, sessions.Count);
                 }
             }
             finally
@@ -98,7 +103,7 @@ namespace IxraTor.Tests
             server.ResponseMessageReceive += (s, e) => received.Add(e.BodyData);
             server.OnCLientCLoseException += (s, e) => closed.Add(true);
 
-            ServesEachClientUntilItCloses(server, port, server.GetSessionList(), Bind("first"), Bind("second"));
+            ServesEachClientUntilItCloses(server, port, server.GetSessionList(), Bind("first"), Bind("second"), Bind("third"));
         }
 
         [Fact]
@@ -113,7 +118,7 @@ namespace IxraTor.Tests
             };
             server.OnCLientCLoseException += (s, e) => closed.Add(true);
 
-            ServesEachClientUntilItCloses(server, port, server.GetSessionList(), Login(1), Login(2));
+            ServesEachClientUntilItCloses(server, port, server.GetSessionList(), Login(1), Login(2), Login(3));
         }
 
         [Fact]
@@ -125,7 +130,7 @@ namespace IxraTor.Tests
             server.OnCLientCLoseException += (s, e) => closed.Add(true);
 
             ServesEachClientUntilItCloses(server, port, server.GetSessionList(),
-                new CMPP_ACTIVE_TEST(1).ToBytes(), new CMPP_ACTIVE_TEST(2).ToBytes());
+                new CMPP_ACTIVE_TEST(1).ToBytes(), new CMPP_ACTIVE_TEST(2).ToBytes(), new CMPP_ACTIVE_TEST(3).ToBytes());
         }
     }
 }

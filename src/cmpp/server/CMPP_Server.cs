@@ -12,7 +12,6 @@ namespace IxraTor.cmpp.server
 {
     public class CMPP_Server : ServerBasic
     {
-        private NetworkStream _NetworkStream;
         protected bool m_clientClosed = false;
         #region 事件
         public event CMPP_Client.MessageEventHandler ResponseMessageReceive;
@@ -38,7 +37,7 @@ namespace IxraTor.cmpp.server
             Boolean r = m_Socket.Poll(-1, SelectMode.SelectRead);
             if (r == false)
                 throw new NetScoketException(10054);
-            _NetworkStream = new NetworkStream(m_Socket);
+            NetworkStream _NetworkStream = new NetworkStream(m_Socket);
             while (!m_clientClosed)
             {
                 try
