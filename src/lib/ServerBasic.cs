@@ -88,6 +88,15 @@ namespace IxraTor.lib
             {
                 foreach (Session session in sessionList)
                 {
+                    //先Shutdown，唤醒阻塞在Poll上的会话线程
+                    try
+                    {
+                        session.DataSocket.Shutdown(SocketShutdown.Both);
+                    }
+                    catch (Exception)
+                    {
+                        //该连接已经关闭
+                    }
                     session.DataSocket.Close();
                 }
             }

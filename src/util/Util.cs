@@ -273,7 +273,7 @@ namespace IxraTor.util
                     if (found)
                     {
                         str.Append("\n");
-                        begin++;
+                        if (i == index) begin++;
                     }
 
                     //往后跳一排

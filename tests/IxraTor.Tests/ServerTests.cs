@@ -39,7 +39,7 @@ namespace IxraTor.Tests
 
         /// <summary>
         /// A first client sends and closes, which ends its session alone; two clients connected
-        /// at once are then each served; StopServer stops listening.
+        /// at once are then each served; StopServer ends a connected client and stops listening.
         /// </summary>
         private void ServesEachClientUntilItCloses(ServerBasic server, int port, List<Session> sessions, byte[] first, byte[] second, byte[] third)
         {
@@ -66,6 +66,10 @@ namespace IxraTor.Tests
                     Thread.Sleep(200);
                     Assert.Empty(closed);
                     Assert.Equal(2, sessions.Count);
+
+                    server.StopServer();
+                    client.ReceiveTimeout = 5000;
+                    Assert.Equal(0, client.GetStream().Read(new byte[1], 0, 1));
                 }
             }
             finally

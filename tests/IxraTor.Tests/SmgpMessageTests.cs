@@ -217,7 +217,7 @@ namespace IxraTor.Tests
             request.AreaCode = "0755";
             request.SMGNo = "000001";
             request.NxtNwkNd = "000002";
-            request.PreNwkNd = "000003";
+            //PreNwkNd left null: six zero bytes
             request.RecvTime = "202612141700000001";
             request.DoneTime = "202612141700010002";
             request.CdrType = 1;
@@ -240,7 +240,7 @@ namespace IxraTor.Tests
             Assert.Equal("0755", read.AreaCode);
             Assert.Equal("000001", read.SMGNo);
             Assert.Equal("000002", read.NxtNwkNd);
-            Assert.Equal("000003", read.PreNwkNd);
+            Assert.Equal(new string('\0', 6), read.PreNwkNd);
             Assert.Equal("202612141700000001", read.RecvTime);
             Assert.Equal("202612141700010002", read.DoneTime);
             Assert.Equal(1u, read.CdrType);

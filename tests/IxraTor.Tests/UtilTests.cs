@@ -26,5 +26,20 @@ namespace IxraTor.Tests
             Assert.Equal(12345ul, (id >> 16) & 0x3FFFFF);
             Assert.Equal(1ul, id & 0xFFFF);
         }
+
+        [Fact]
+        public void ByteToStringRangeCoversItsBytesAcrossALineBreak()
+        {
+            byte[] bytes = new byte[80];
+            for (int i = 0; i < bytes.Length; i++)
+            {
+                bytes[i] = (byte)i;
+            }
+            string text = Util.ByteToString(bytes);
+
+            Assert.Equal("84,19", Util.ByteToString(bytes, 28, 6));
+            Assert.Equal(" 1C 1D 1E 1F\n 20 21", text.Substring(84, 19));
+            Assert.Equal("97,9", Util.ByteToString(bytes, 32, 3));
+        }
     }
 }

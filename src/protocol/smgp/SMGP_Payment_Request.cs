@@ -575,13 +575,19 @@ namespace IxraTor.protocol.smgp
             position += 6;
 
             //nxtNwkNd
-            tempBytes = System.Text.Encoding.ASCII.GetBytes(this.nxtNwkNd);
-            Buffer.BlockCopy(tempBytes, 0, resultBytes, position, tempBytes.Length);
+            if (this.nxtNwkNd != null)
+            {
+                tempBytes = System.Text.Encoding.ASCII.GetBytes(this.nxtNwkNd);
+                Buffer.BlockCopy(tempBytes, 0, resultBytes, position, tempBytes.Length);
+            }
             position += 6;
 
             //preNwkNd
-            tempBytes = System.Text.Encoding.ASCII.GetBytes(this.preNwkNd);
-            Buffer.BlockCopy(tempBytes, 0, resultBytes, position, tempBytes.Length);
+            if (this.preNwkNd != null)
+            {
+                tempBytes = System.Text.Encoding.ASCII.GetBytes(this.preNwkNd);
+                Buffer.BlockCopy(tempBytes, 0, resultBytes, position, tempBytes.Length);
+            }
             position += 6;
 
             //recvTime
