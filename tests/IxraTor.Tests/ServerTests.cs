@@ -39,7 +39,7 @@ namespace IxraTor.Tests
 
         /// <summary>
         /// A first client sends and closes, which ends its session alone; two clients connected
-        /// at once are then each served; StopServer ends a connected client and stops listening.
+        /// at once are then each served; StopServer ends connected clients, also one that sent nothing, and stops listening.
         /// </summary>
         private void ServesEachClientUntilItCloses(ServerBasic server, int port, List<Session> sessions, byte[] first, byte[] second, byte[] third)
         {
@@ -56,6 +56,7 @@ namespace IxraTor.Tests
 
                 using (TcpClient client = new TcpClient("127.0.0.1", port))
                 using (TcpClient other = new TcpClient("127.0.0.1", port))
+                using (TcpClient silent = new TcpClient("127.0.0.1", port))
                 {
                     foreach (var sent in new[] { Tuple.Create(client, second), Tuple.Create(other, third), Tuple.Create(client, second) })
                     {
@@ -65,11 +66,14 @@ namespace IxraTor.Tests
                     }
                     Thread.Sleep(200);
                     Assert.Empty(closed);
-                    Assert.Equal(2, sessions.Count);
+                    Assert.Equal(3, sessions.Count);
 
                     server.StopServer();
-                    client.ReceiveTimeout = 5000;
-                    Assert.Equal(0, client.GetStream().Read(new byte[1], 0, 1));
+                    foreach (TcpClient open in new[] { client, silent })
+                    {
+                        open.ReceiveTimeout = 5000;
+                        Assert.Equal(0, open.GetStream().Read(new byte[1], 0, 1));
+                    }
                 }
             }
             finally

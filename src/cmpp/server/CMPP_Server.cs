@@ -37,11 +37,11 @@ namespace IxraTor.cmpp.server
             Boolean r = m_Socket.Poll(-1, SelectMode.SelectRead);
             if (r == false)
                 throw new NetScoketException(10054);
-            NetworkStream _NetworkStream = new NetworkStream(m_Socket);
             while (!m_clientClosed)
             {
                 try
                 {
+                    NetworkStream _NetworkStream = new NetworkStream(m_Socket);
                     r = m_Socket.Poll(-1, SelectMode.SelectRead);
                     if (r == true)
                     {
