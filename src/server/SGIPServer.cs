@@ -101,22 +101,20 @@ namespace IxraTor.server
                     }
                 }
             }
-            catch (SocketException e)
+            catch (SocketException)
             {
-                if (10054 == e.ErrorCode || 10057 == e.ErrorCode)
+                //任一错误都结束该会话
+                lock (this)
                 {
-                    lock (this)
+                    sessionList.Remove((Session) se);
+                    if (sessionSocket != null)
                     {
-                        sessionList.Remove((Session) se);
-                        if (sessionSocket != null)
-                        {
-                            sessionSocket.Close();
-                        }
+                        sessionSocket.Close();
                     }
-                    if (OnCLientCLoseException != null)
-                    {
-                        OnCLientCLoseException(this, new MessageEventArgs());
-                    }
+                }
+                if (OnCLientCLoseException != null)
+                {
+                    OnCLientCLoseException(this, new MessageEventArgs());
                 }
             }
             catch (Exception)
@@ -138,7 +136,7 @@ namespace IxraTor.server
 
         private byte[] ReadFromStreamWithLock(int Length, NetworkStream Stream)
         {
-            lock (_SyncLockObject)
+            lock (Stream)
             {
                 return Util.ReadFromStream(Length, Stream);
             }

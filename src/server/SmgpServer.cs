@@ -125,23 +125,21 @@ namespace IxraTor.server
                     }
                 }
             }
-            catch (SocketException se1)
+            catch (SocketException)
             {
 				
-                if (10054 == se1.ErrorCode || 10057 == se1.ErrorCode)
+                //任一错误都结束该会话
+                lock (this)
                 {
-                    lock (this)
+                    this.sessionList.Remove((Session)se);
+                    if (socket != null)
                     {
-                        this.sessionList.Remove((Session)se);
-                        if (socket != null)
-                        {
-                            socket.Close();
-                        }
+                        socket.Close();
                     }
-                    if (OnCLientCLoseException != null)
-                    {
-                        OnCLientCLoseException(this, new MessageEventArgs());
-                    }
+                }
+                if (OnCLientCLoseException != null)
+                {
+                    OnCLientCLoseException(this, new MessageEventArgs());
                 }
             }
             catch (Exception)
@@ -168,7 +166,7 @@ namespace IxraTor.server
         /// <param name="Stream">事件数据对象:byte[]类型</param>
         private byte[] ReadFromStreamWithLock(int Length, NetworkStream Stream)
         {
-            lock (this._SyncLockObject)
+            lock (Stream)
             {
                 return IxraTor.util.Util.ReadFromStream(Length, Stream);
             }

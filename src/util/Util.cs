@@ -110,7 +110,9 @@ namespace IxraTor.util
         {
             byte[] bReader = null;
 
-            bReader = new byte[Length];
+            // The buffer grows as bytes arrive, so a length that the peer claims but does not send
+            // takes no memory.
+            bReader = new byte[Math.Min(Length, 8192)];
             //读取到的数据的长度
             int itmp = 0;
             //已经读到的数据
@@ -119,7 +121,9 @@ namespace IxraTor.util
             // are filled. A Length of 0 returns an empty array without reading.
             while (curLen < Length)
             {
-                itmp = Stream.Read(bReader, curLen, Length - curLen);
+                if (curLen == bReader.Length)
+                    Array.Resize(ref bReader, (int)Math.Min(Length, 2L * bReader.Length));
+                itmp = Stream.Read(bReader, curLen, bReader.Length - curLen);
                 // A zero-byte read means the peer closed the connection, which is reported as
                 // socket error 10054.
                 if (itmp == 0)
@@ -320,7 +324,7 @@ namespace IxraTor.util
         #endregion
 
         /// <summary>
-        /// 按信息格式取短信内容的编码：0、2、4为ASCII串，8为UCS2编码，其它(如15:含GB汉字)为gb2312
+        /// 按信息格式取短信内容的编码：0、2为ASCII串，4为二进制(每字节一个字符)，8为UCS2编码，其它(如15:含GB汉字)为gb2312
         /// </summary>
         /// <param name="msgFormat">信息格式</param>
         public static Encoding GetMsgEncoding(uint msgFormat)
@@ -329,8 +333,9 @@ namespace IxraTor.util
             {
                 case 0:
                 case 2:
-                case 4:
                     return Encoding.ASCII;
+                case 4:
+                    return Encoding.GetEncoding("iso-8859-1");//二进制
                 case 8:
                     return Encoding.BigEndianUnicode;
                 default:

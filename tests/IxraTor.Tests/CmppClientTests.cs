@@ -1,10 +1,13 @@
 using System;
 using System.Collections.Concurrent;
 using System.Net;
+using System.Net.Sockets;
+using System.Threading.Tasks;
 using IxraTor.cmpp.client;
 using IxraTor.cmpp.protocol;
 using IxraTor.events;
 using IxraTor.stubs;
+using IxraTor.util;
 using Xunit;
 
 namespace IxraTor.Tests
@@ -51,6 +54,24 @@ namespace IxraTor.Tests
         }
 
         [Fact]
+        public async Task ConnectGivesUpOnAGatewayThatNeverAnswers()
+        {
+            TcpListener silent = new TcpListener(IPAddress.Loopback, 0);
+            silent.Start();
+            try
+            {
+                client.ConnectTimeout = 500;
+                Task<bool> connect = Task.Run(() => client.Connect("127.0.0.1", ((IPEndPoint)silent.LocalEndpoint).Port, "901234", "secret", 1));
+                Assert.Same(connect, await Task.WhenAny(connect, Task.Delay(5000)));
+                Assert.False(await connect);
+            }
+            finally
+            {
+                silent.Stop();
+            }
+        }
+
+        [Fact]
         public void SubmitIsAcceptedAndQueryCountsIt()
         {
             Assert.True(client.Connect("127.0.0.1", port, "901234", "secret", 1));
@@ -70,13 +91,31 @@ namespace IxraTor.Tests
         [Fact]
         public void ActiveTestAndTerminateAreAnswered()
         {
+            BlockingCollection<MessageEventArgs> atGateway = new BlockingCollection<MessageEventArgs>();
+            gateway.ResponseMessageReceive += (sender, e) => atGateway.Add(e);
             Assert.True(client.Connect("127.0.0.1", port, "901234", "secret", 1));
 
             client.ActiveTest(2);
             Next(CMPP_Command_Id.CMPP_ACTIVE_TEST_RESP, 2);
 
+            // The gateway's own link test is answered with its Sequence_Id.
+            Util.SendBytes(gateway.GetSessionList()[0].DataSocket, new CMPP_ACTIVE_TEST(7).ToBytes());
+            MessageEventArgs answer;
+            do
+            {
+                Assert.True(atGateway.TryTake(out answer, 5000), "no CMPP_ACTIVE_TEST_RESP");
+            } while (answer.Header.Command_Id != CMPP_Command_Id.CMPP_ACTIVE_TEST_RESP);
+            Assert.Equal(7u, answer.Header.Sequence_Id);
+
             client.Terminate(3);
             Next(CMPP_Command_Id.CMPP_TERMINATE_RESP, 3);
+
+            // The same client connects again after Terminate and is served.
+            Assert.True(client.Connect("127.0.0.1", port, "901234", "secret", 4));
+            client.ActiveTest(5);
+            Next(CMPP_Command_Id.CMPP_ACTIVE_TEST_RESP, 5);
+            client.Terminate(6);
+            Next(CMPP_Command_Id.CMPP_TERMINATE_RESP, 6);
         }
     }
 }

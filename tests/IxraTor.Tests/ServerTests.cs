@@ -39,7 +39,8 @@ namespace IxraTor.Tests
 
         /// <summary>
         /// A first client sends and closes, which ends its session alone; two clients connected
-        /// at once are then each served; StopServer ends connected clients, also one that sent nothing, and stops listening.
+        /// at once are then each served, while another stops partway through a message; StopServer
+        /// ends connected clients, also one that sent nothing, and stops listening.
         /// </summary>
         private void ServesEachClientUntilItCloses(ServerBasic server, int port, List<Session> sessions, byte[] first, byte[] second, byte[] third)
         {
@@ -57,7 +58,10 @@ namespace IxraTor.Tests
                 using (TcpClient client = new TcpClient("127.0.0.1", port))
                 using (TcpClient other = new TcpClient("127.0.0.1", port))
                 using (TcpClient silent = new TcpClient("127.0.0.1", port))
+                using (TcpClient partial = new TcpClient("127.0.0.1", port))
                 {
+                    partial.GetStream().Write(third, 0, third.Length - 1);
+                    Thread.Sleep(200);
                     foreach (var sent in new[] { Tuple.Create(client, second), Tuple.Create(other, third), Tuple.Create(client, second) })
                     {
                         sent.Item1.GetStream().Write(sent.Item2, 0, sent.Item2.Length);
@@ -66,7 +70,7 @@ namespace IxraTor.Tests
                     }
                     Thread.Sleep(200);
                     Assert.Empty(closed);
-                    Assert.Equal(3, sessions.Count);
+                    Assert.Equal(4, sessions.Count);
 
                     server.StopServer();
                     foreach (TcpClient open in new[] { client, silent })
@@ -89,7 +93,6 @@ namespace IxraTor.Tests
             bind.LoginType = 1;
             bind.LoginName = name;
             bind.LoginPassowrd = "pwd";
-            bind.Reserve = "";
             return bind.ToBytes();
         }
 

@@ -44,6 +44,7 @@ namespace IxraTor.Tests
         [Theory]
         [InlineData(15u, "你好，世界", new[] { "8613800000001", "8613800000002" })]
         [InlineData(8u, "Hi 你好", new[] { "8613800000003" })]
+        [InlineData(4u, "\u0001\u0080\u00ff", new[] { "8613800000004" })]
         public void SubmitRoundTrip(uint msgFormat, string content, string[] numbers)
         {
             SMGP_Submit submit = new SMGP_Submit();
@@ -64,6 +65,7 @@ namespace IxraTor.Tests
             submit.MsgContent = content;
             submit.Reserve = "R";
             int contentLength = (msgFormat == 8 ? System.Text.Encoding.BigEndianUnicode
+                : msgFormat == 4 ? System.Text.Encoding.GetEncoding("iso-8859-1")
                 : System.Text.Encoding.GetEncoding("gb2312")).GetByteCount(content);
 
             byte[] bytes = submit.ToBytes();

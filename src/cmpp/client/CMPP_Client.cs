@@ -33,6 +33,17 @@ namespace IxraTor.cmpp.client
         private bool _IsConnected = false;
         private NetworkStream _NetworkStream;
 
+        /// <summary>
+        /// Connect等待登录应答的毫秒数，超时则关闭连接并返回false
+        /// </summary>
+        public int ConnectTimeout
+        {
+            get { return _ConnectTimeout; }
+            set { _ConnectTimeout = value; }
+        }
+        private int _ConnectTimeout = 60000;
+        private DateTime _ConnectDeadline = DateTime.MaxValue;
+
         public delegate void MessageEventHandler(object Sender, MessageEventArgs e);
         public event MessageEventHandler ResponseMessageReceive;
         public event MessageEventHandler RequestMessageSend;
@@ -110,13 +121,24 @@ namespace IxraTor.cmpp.client
             CMPP_CONNECT connect = new CMPP_CONNECT(_Source_Addr, _Password, TimeStamp, 1, SequenceId);
             Console.WriteLine("Request:\r\n{0}", connect.ToString());
 
+            //上一连接已终止时，等待其读线程关闭旧连接，之后的请求再启动新的读线程
+            if (_b && _ReadResponseThread != null)
+            {
+                _ReadResponseThread.Join();
+                _ReadResponseThread = null;
+                _IsStarted = false;
+            }
+            _b = false;
+
             // 创建一个TcpClient实例。
             tc = new TcpClient();
             tc.Connect(_Host, _Port);
             _NetworkStream = tc.GetStream();
 
             WriteToStreamWithLock(connect.ToBytes(), _NetworkStream);
+            _ConnectDeadline = DateTime.Now.AddMilliseconds(_ConnectTimeout);
             Run(ref _IsConnected);
+            _ConnectDeadline = DateTime.MaxValue;
 
             return _IsConnected;
         }
@@ -201,6 +223,11 @@ namespace IxraTor.cmpp.client
         {
             do
             { 
+                if (DateTime.Now > _ConnectDeadline)
+                {
+                    _b = true;   //登录应答超时，终止连接
+                    break;
+                }
                 if (_NetworkStream.CanRead)
                 {
                     if (_NetworkStream.DataAvailable)
@@ -213,15 +240,12 @@ namespace IxraTor.cmpp.client
                             _b = true;   //消息长度无效，终止连接
                             break;
                         }
+                        //消息体读完之后才按总长度分配
+                        int BodyLen = (int)Message_Header.Total_Length - 12;
+                        byte[] BodyByte = ReadFromStreamWithLock(BodyLen, _NetworkStream);
                         byte[] Byte = new byte[Message_Header.Total_Length];
                         Buffer.BlockCopy(MsgHeaderByte, 0, Byte, 0, MsgHeaderByte.Length);
-
-                        int BodyLen = (int)Message_Header.Total_Length - 12;
-                        if (BodyLen > 0)
-                        {
-                            MsgHeaderByte = ReadFromStreamWithLock(BodyLen, _NetworkStream);
-                            Buffer.BlockCopy(MsgHeaderByte, 0, Byte, 12, MsgHeaderByte.Length);
-                        }
+                        Buffer.BlockCopy(BodyByte, 0, Byte, 12, BodyByte.Length);
                         bool LoginFailed = false;
                         if (Message_Header.Command_Id == CMPP_Command_Id.CMPP_CONNECT_RESP)
                         {
@@ -233,12 +257,20 @@ namespace IxraTor.cmpp.client
                         {
                             _b = true;   //终止连接
                         }
+                        else if (Message_Header.Command_Id == CMPP_Command_Id.CMPP_ACTIVE_TEST)
+                        {
+                            //回送网关的链路检测：CMPP_ACTIVE_TEST_RESP，消息头之后为Reserved 1字节
+                            byte[] ActiveTestResp = new byte[13];
+                            Buffer.BlockCopy(new MessageHeader(13, CMPP_Command_Id.CMPP_ACTIVE_TEST_RESP, Message_Header.Sequence_Id).ToBytes(), 0, ActiveTestResp, 0, 12);
+                            WriteToStreamWithLock(ActiveTestResp, _NetworkStream);
+                        }
                         if (ResponseMessageReceive != null)
                         {
                             ResponseMessageReceive(this, new MessageEventArgs(Byte));
                         }
                         if (LoginFailed)
                         {
+                            _b = true;   //登录失败，终止连接
                             break;
                         }
                     }
@@ -251,6 +283,7 @@ namespace IxraTor.cmpp.client
             {
                 _NetworkStream.Close();
                 _NetworkStream = null;
+                _IsConnected = false;
             }
         }
     }

@@ -53,15 +53,12 @@ namespace IxraTor.cmpp.server
                         //总长度至少包含消息头
                         if (Messageheader.Total_Length < 12 || Messageheader.Total_Length > Int32.MaxValue)
                             throw new InvalidDataException("Invalid message total length: " + Messageheader.Total_Length);
+                        //消息体长度等于总长度减去消息头；消息体读完之后才按总长度分配
+                        MessageBodyLength = ((Int32)Messageheader.Total_Length) - 12;
+                        Byte[] BodyByte = ReadFromStreamWithLock(MessageBodyLength, _NetworkStream);
                         MessageByte = new Byte[Messageheader.Total_Length];
                         Buffer.BlockCopy(DataByte, 0, MessageByte, 0, DataByte.Length);
-                        //消息体长度等于总长度减去消息头
-                        MessageBodyLength = ((Int32)Messageheader.Total_Length) - 12;
-                        if (MessageBodyLength > 0)
-                        {
-                            DataByte = ReadFromStreamWithLock(MessageBodyLength, _NetworkStream);
-                            System.Buffer.BlockCopy(DataByte, 0, MessageByte, 12, DataByte.Length);
-                        }
+                        System.Buffer.BlockCopy(BodyByte, 0, MessageByte, 12, BodyByte.Length);
                         session.LastMessgeTime = DateTime.Now;
                         #region onReceive
                         if (null != ResponseMessageReceive)
@@ -97,27 +94,24 @@ namespace IxraTor.cmpp.server
                         break;
                     }
                 }
-                catch (SocketException se3)
+                catch (SocketException)
                 {
                     //10053 Software caused connection abort 本机中止了连接
                     //10054 Connection reset by peer 对方重置了连接
                     //10060 Connection timed out 不可达
                     //10061 Connection refused 连接被拒绝
-
-                    if (10054 == se3.ErrorCode)
+                    //任一错误都结束该会话
+                    lock (this)
                     {
-                        lock (this)
-                        {
-                            sessionList.Remove((Session)se);
-                        }
-                        #region AfterCloseMessageReceive
-                        if (null != OnCLientCLoseException)
-                        {
-                            OnCLientCLoseException(this, new IxraTor.events.MessageEventArgs());
-                        }
-                        #endregion
-                        break;
+                        sessionList.Remove((Session)se);
                     }
+                    #region AfterCloseMessageReceive
+                    if (null != OnCLientCLoseException)
+                    {
+                        OnCLientCLoseException(this, new IxraTor.events.MessageEventArgs());
+                    }
+                    #endregion
+                    break;
                 }
                 catch (Exception)
                 {
@@ -155,7 +149,7 @@ namespace IxraTor.cmpp.server
         /// </summary>
         private Byte[] ReadFromStreamWithLock(Int32 Length, NetworkStream Stream)
         {
-            lock (_SyncLockObject)
+            lock (Stream)
             {
                 return Util.ReadFromStream(Length, Stream);
             }

@@ -462,8 +462,10 @@ namespace IxraTor.protocol.smgp
             {
                 case 0:
                 case 2:
-                case 4:
                     this.msgContent = System.Text.Encoding.ASCII.GetString(tempBytes);
+                    break;
+                case 4:
+                    this.msgContent = System.Text.Encoding.GetEncoding("iso-8859-1").GetString(tempBytes);//二进制
                     break;
                 case 8:
                     this.msgContent = System.Text.Encoding.BigEndianUnicode.GetString(tempBytes);
@@ -520,8 +522,10 @@ namespace IxraTor.protocol.smgp
             {
                 case 0:
                 case 2:
-                case 4:
                     msgContentbytes = System.Text.Encoding.ASCII.GetBytes(this.msgContent);
+                    break;
+                case 4:
+                    msgContentbytes = System.Text.Encoding.GetEncoding("iso-8859-1").GetBytes(this.msgContent);//二进制
                     break;
                 case 8:
                     msgContentbytes = System.Text.Encoding.BigEndianUnicode.GetBytes(this.msgContent);

@@ -136,13 +136,13 @@ namespace IxraTor.sgip.protocol
             //loginName 
             tempBytes = new byte[16];
             Buffer.BlockCopy(bytes, position, tempBytes, 0, tempBytes.Length);
-            this.loginName = Encoding.ASCII.GetString(tempBytes, 0, tempBytes.Length);
+            this.loginName = Encoding.ASCII.GetString(tempBytes, 0, tempBytes.Length).TrimEnd('\0');
             position += 16;
 
             //LOGIN_PASSWORD 
             tempBytes = new byte[16];
             Buffer.BlockCopy(bytes, position, tempBytes, 0, tempBytes.Length);
-            this.loginPassowrd = Encoding.ASCII.GetString(tempBytes, 0, tempBytes.Length);
+            this.loginPassowrd = Encoding.ASCII.GetString(tempBytes, 0, tempBytes.Length).TrimEnd('\0');
             position += 16;
 
             //Reserve 
@@ -174,17 +174,20 @@ namespace IxraTor.sgip.protocol
 
             //loiginName 
             tempBytes = Encoding.ASCII.GetBytes(this.loginName);
-            Buffer.BlockCopy(tempBytes, 0, resultBytes, position, tempBytes.Length);
+            Buffer.BlockCopy(tempBytes, 0, resultBytes, position, Math.Min(tempBytes.Length, 16));
             position += 16;
 
             //loginPassowrd 
             tempBytes = Encoding.ASCII.GetBytes(this.loginPassowrd);
-            Buffer.BlockCopy(tempBytes, 0, resultBytes, position, tempBytes.Length);
+            Buffer.BlockCopy(tempBytes, 0, resultBytes, position, Math.Min(tempBytes.Length, 16));
             position += 16;
 
             //Reserve
-            tempBytes = Encoding.ASCII.GetBytes(this.reserve);
-            Buffer.BlockCopy(tempBytes, 0, resultBytes, position, tempBytes.Length);
+            if (this.reserve != null)
+            {
+                tempBytes = Encoding.ASCII.GetBytes(this.reserve);
+                Buffer.BlockCopy(tempBytes, 0, resultBytes, position, tempBytes.Length);
+            }
 
             return resultBytes;
         }
