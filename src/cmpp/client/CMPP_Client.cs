@@ -75,7 +75,7 @@ namespace IxraTor.cmpp.client
             }
         }
               
-        private bool _b = false;
+        private bool _IsTerminated = false;
 
         /// <summary>
         /// 请求中断短连接
@@ -83,7 +83,7 @@ namespace IxraTor.cmpp.client
         /// <param name="SequenceId">消息流水号,顺序累加,步长为1,循环使用（一对请求和应答消息的流水号必须相同）</param>
         public void Terminate(uint SequenceId)
         {
-            MessageHeader Terminate = new MessageHeader((uint)12, CMPP_Command_Id.CMPP_TERMINATE, SequenceId);
+            MessageHeader Terminate = new MessageHeader(12, CMPP_Command_Id.CMPP_TERMINATE, SequenceId);
             Console.WriteLine("Request:\r\n{0}", Terminate.ToString());
             WriteToStreamWithLock(Terminate.ToBytes(), _NetworkStream);
             StartRun();
@@ -95,7 +95,7 @@ namespace IxraTor.cmpp.client
         /// <param name="SequenceId">消息流水号,顺序累加,步长为1,循环使用（一对请求和应答消息的流水号必须相同）</param>
         public void ActiveTest(uint SequenceId)
         {
-            MessageHeader ActiveTest = new MessageHeader((uint)12, CMPP_Command_Id.CMPP_ACTIVE_TEST, SequenceId);
+            MessageHeader ActiveTest = new MessageHeader(12, CMPP_Command_Id.CMPP_ACTIVE_TEST, SequenceId);
             Console.WriteLine("Request:\r\n{0}", ActiveTest.ToString());
             WriteToStreamWithLock(ActiveTest.ToBytes(), _NetworkStream);
             StartRun();
@@ -122,13 +122,13 @@ namespace IxraTor.cmpp.client
             Console.WriteLine("Request:\r\n{0}", connect.ToString());
 
             //上一连接已终止时，等待其读线程关闭旧连接，之后的请求再启动新的读线程
-            if (_b && _ReadResponseThread != null)
+            if (_IsTerminated && _ReadResponseThread != null)
             {
                 _ReadResponseThread.Join();
                 _ReadResponseThread = null;
                 _IsStarted = false;
             }
-            _b = false;
+            _IsTerminated = false;
 
             // 创建一个TcpClient实例。
             tc = new TcpClient();
@@ -216,7 +216,7 @@ namespace IxraTor.cmpp.client
 
         private void Run()
         {
-            Run(ref _b);
+            Run(ref _IsTerminated);
         }
 
         private void Run(ref bool BreakFlag)
@@ -225,19 +225,18 @@ namespace IxraTor.cmpp.client
             { 
                 if (DateTime.Now > _ConnectDeadline)
                 {
-                    _b = true;   //登录应答超时，终止连接
+                    _IsTerminated = true;   //登录应答超时，终止连接
                     break;
                 }
                 if (_NetworkStream.CanRead)
                 {
                     if (_NetworkStream.DataAvailable)
                     {
-                        byte[] MsgHeaderByte = new byte[12];
-                        MsgHeaderByte = ReadFromStreamWithLock(12, _NetworkStream);
+                        byte[] MsgHeaderByte = ReadFromStreamWithLock(12, _NetworkStream);
                         MessageHeader Message_Header = new MessageHeader(MsgHeaderByte);
                         if (Message_Header.Total_Length < 12 || Message_Header.Total_Length > int.MaxValue)
                         {
-                            _b = true;   //消息长度无效，终止连接
+                            _IsTerminated = true;   //消息长度无效，终止连接
                             break;
                         }
                         //消息体读完之后才按总长度分配
@@ -255,7 +254,7 @@ namespace IxraTor.cmpp.client
                         }
                         else if (Message_Header.Command_Id == CMPP_Command_Id.CMPP_TERMINATE_RESP)
                         {
-                            _b = true;   //终止连接
+                            _IsTerminated = true;   //终止连接
                         }
                         else if (Message_Header.Command_Id == CMPP_Command_Id.CMPP_ACTIVE_TEST)
                         {
@@ -270,7 +269,7 @@ namespace IxraTor.cmpp.client
                         }
                         if (LoginFailed)
                         {
-                            _b = true;   //登录失败，终止连接
+                            _IsTerminated = true;   //登录失败，终止连接
                             break;
                         }
                     }
@@ -279,7 +278,7 @@ namespace IxraTor.cmpp.client
                 System.Threading.Thread.Sleep(100);
             } while (!BreakFlag);
 
-            if (_b)   //关闭连接
+            if (_IsTerminated)   //关闭连接
             {
                 _NetworkStream.Close();
                 _NetworkStream = null;

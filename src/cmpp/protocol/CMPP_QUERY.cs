@@ -76,40 +76,35 @@ namespace IxraTor.cmpp.protocol
         public byte[] ToBytes()
         {
             int index = 0;
-            byte[] cmpp_laiNianQingQiu_Bytes = new byte[39];
+            byte[] resultBytes = new byte[39];
 
-            byte[] tmp2 = new byte[12];
-            tmp2 = _Header.ToBytes();
-            tmp2.CopyTo(cmpp_laiNianQingQiu_Bytes, 0);
+            byte[] tempBytes = _Header.ToBytes();
+            tempBytes.CopyTo(resultBytes, 0);
             index += 12;
 
             //---结束---数据封装-------这里为消息头
 
             //--开始--数据封装-------这里是消息体
 
-            tmp2 = new byte[10];
-            // GetBytes replaces the preallocated array, so that array's size never limits the
-            // copy. Time must be exactly 8 ASCII characters to match the advance below.
-            tmp2 = System.Text.Encoding.ASCII.GetBytes(this._Time);
-            tmp2.CopyTo(cmpp_laiNianQingQiu_Bytes, index);
+            // Time must be exactly 8 ASCII characters to match the advance below.
+            tempBytes = System.Text.Encoding.ASCII.GetBytes(this._Time);
+            tempBytes.CopyTo(resultBytes, index);
             index += 8;
 
             // Only the low byte of Query_Type is sent. Per the class notes, 0 means total and 1
             // means by service type.
-            cmpp_laiNianQingQiu_Bytes[index++] = (byte)_Query_Type;
+            resultBytes[index++] = (byte)_Query_Type;
 
-            tmp2 = new byte[10];
             // Query_Code should be at most 10 ASCII bytes and Reserve at most 8. Shorter values
             // stay zero-padded because the packet array starts zeroed. A null string throws.
-            tmp2 = System.Text.Encoding.ASCII.GetBytes(this._Query_Code);
-            tmp2.CopyTo(cmpp_laiNianQingQiu_Bytes, index);
+            tempBytes = System.Text.Encoding.ASCII.GetBytes(this._Query_Code);
+            tempBytes.CopyTo(resultBytes, index);
             index += 10;
 
-            tmp2 = new byte[8];
-            tmp2 = System.Text.Encoding.ASCII.GetBytes(this._Reserve);
-            tmp2.CopyTo(cmpp_laiNianQingQiu_Bytes, index);
+            tempBytes = System.Text.Encoding.ASCII.GetBytes(this._Reserve);
+            tempBytes.CopyTo(resultBytes, index);
 
-            return cmpp_laiNianQingQiu_Bytes;
+            return resultBytes;
         }
 
         /// <summary>

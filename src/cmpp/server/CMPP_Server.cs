@@ -47,7 +47,6 @@ namespace IxraTor.cmpp.server
                     {
                         //主要是避免Pool占用太多CPU 
                         Thread.Sleep(1);
-                        DataByte = new byte[12];
                         DataByte = ReadFromStreamWithLock(12, _NetworkStream);
                         Messageheader = new IxraTor.cmpp.protocol.MessageHeader(DataByte);
                         //总长度至少包含消息头
