@@ -2,9 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Net.Sockets;
-using System.Runtime.CompilerServices;
 using IxraTor.lib;
-using IxraTor.server;
 using IxraTor.sgip.protocol;
 using IxraTor.events;
 using IxraTor.util;
@@ -42,27 +40,26 @@ namespace IxraTor.server
                 while (!m_clientClosed)
                 {
                     NetworkStream _NetworkStream = new NetworkStream(sessionSocket);
-                    bool isDisConnected = sessionSocket.Poll(-1, SelectMode.SelectRead);
-                    if (isDisConnected)
+                    bool isReadable = sessionSocket.Poll(-1, SelectMode.SelectRead);
+                    if (isReadable)
                     {
-                        byte[] clientHeadBy = new byte[20];
-                        clientHeadBy = ReadFromStreamWithLock(20, _NetworkStream);
-                        SGIP_MessageHeader messageHeader = new SGIP_MessageHeader(clientHeadBy);
-                        long totalLength = (long) messageHeader.TotalLength;
-                        if (totalLength < 20)
+                        byte[] receivedBytes = ReadFromStreamWithLock(SGIP_MessageHeader.Length, _NetworkStream);
+                        SGIP_MessageHeader messageHeader = new SGIP_MessageHeader(receivedBytes);
+                        long totalLength = messageHeader.TotalLength;
+                        if (totalLength < SGIP_MessageHeader.Length)
                         {
                             throw new InvalidDataException("Message length is shorter than the message header.");
                         }
                         byte[] totalMessageByte;
                         using (MemoryStream messageStream = new MemoryStream())
                         {
-                            messageStream.Write(clientHeadBy, 0, clientHeadBy.Length);
-                            long remainLength = totalLength - 20;
+                            messageStream.Write(receivedBytes, 0, receivedBytes.Length);
+                            long remainLength = totalLength - SGIP_MessageHeader.Length;
                             while (remainLength > 0)
                             {
                                 int chunkLength = (int) Math.Min(remainLength, ReadChunkSize);
-                                clientHeadBy = ReadFromStreamWithLock(chunkLength, _NetworkStream);
-                                messageStream.Write(clientHeadBy, 0, clientHeadBy.Length);
+                                receivedBytes = ReadFromStreamWithLock(chunkLength, _NetworkStream);
+                                messageStream.Write(receivedBytes, 0, receivedBytes.Length);
                                 remainLength -= chunkLength;
                             }
                             totalMessageByte = messageStream.ToArray();

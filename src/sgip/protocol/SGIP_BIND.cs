@@ -122,11 +122,11 @@ namespace IxraTor.sgip.protocol
         public SGIP_BIND(byte[] bytes)
         {
             int position = 0;
-            byte[] tempBytes = new byte[20];
+            byte[] tempBytes = new byte[SGIP_MessageHeader.Length];
 
             Buffer.BlockCopy(bytes, position, tempBytes, 0, tempBytes.Length);
             this.header = new SGIP_MessageHeader(tempBytes);
-            position += 20;
+            position += SGIP_MessageHeader.Length;
             //loginType 
             tempBytes = new byte[1];
             Buffer.BlockCopy(bytes, position, tempBytes, 0, tempBytes.Length);
@@ -160,13 +160,13 @@ namespace IxraTor.sgip.protocol
         {
 
             int position = 0;
-            byte[] tempBytes = new byte[16];
-            byte[] resultBytes = new byte[41 + 20];
+            byte[] tempBytes;
+            byte[] resultBytes = new byte[Length + SGIP_MessageHeader.Length];
 
             this.header.TotalLength = (UInt32)resultBytes.Length;
 
-            Buffer.BlockCopy(this.header.ToBytes(), 0, resultBytes, position, 20);
-            position += 20;
+            Buffer.BlockCopy(this.header.ToBytes(), 0, resultBytes, position, SGIP_MessageHeader.Length);
+            position += SGIP_MessageHeader.Length;
             
             //loginType
             resultBytes[position] = (byte)this.loginType;

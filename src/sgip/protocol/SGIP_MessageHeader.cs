@@ -140,7 +140,7 @@ namespace IxraTor.sgip.protocol
             for(int i=0;i<3;i++){
                 sb.AppendFormat("{0}", sequenceNumber[i]);
             }
-            sb.AppendFormat("\n" +"]",new object[]{});
+            sb.Append("\n]");
             return sb.ToString();
         }
 
