@@ -43,7 +43,7 @@ namespace IxraTor.server
         /// <summary>
         /// 取得客户端信息
         /// </summary>
-        /// <returns>ArrayList</returns>
+        /// <returns>List&lt;Session&gt;</returns>
         public List<IxraTor.lib.Session> GetSessionList()
         {
             return this.sessionList;
@@ -73,8 +73,7 @@ namespace IxraTor.server
                     if (socket.Poll(-1,System.Net.Sockets.SelectMode.SelectRead))
                     {
                         //接收数据包头
-                        head = new byte[12];
-                        head = ReadFromStreamWithLock(12,_NetworkStream);
+                        head = ReadFromStreamWithLock(SMGP_Message_Header.Length,_NetworkStream);
                         messageHeader = new IxraTor.protocol.smgp.SMGP_Message_Header(head);
                         
                         packetLength = messageHeader.PacketLength;
@@ -87,7 +86,7 @@ namespace IxraTor.server
 
                         messageRequest = new byte[head.Length + messageBodyRequest.Length];
                         Buffer.BlockCopy(head, 0, messageRequest, 0, head.Length);
-                        Buffer.BlockCopy(messageBodyRequest, 0, messageRequest, 12, messageBodyRequest.Length);
+                        Buffer.BlockCopy(messageBodyRequest, 0, messageRequest, head.Length, messageBodyRequest.Length);
                         session.LastMessgeTime=DateTime.Now;
                         if (ResponseMessageReceive != null)
                         {
@@ -208,7 +207,7 @@ namespace IxraTor.server
         private void WriteToStreamWithLock(byte[] data, NetworkStream Stream)
         {
             this.OnRequestMessageSend(data);
-            lock ((this._SyncLockObject))
+            lock (this._SyncLockObject)
             {
                 IxraTor.util.Util.WriteToStream(data, Stream);
             }

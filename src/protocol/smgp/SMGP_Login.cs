@@ -89,7 +89,7 @@ namespace IxraTor.protocol.smgp
             authenticatorClient = System.Text.Encoding.ASCII.GetString(tmp);
 
             pos += 16;
-            loginMode = (uint)bytes[pos];
+            loginMode = bytes[pos];
 
             pos += 1;
             tmp = new byte[4];
@@ -99,7 +99,7 @@ namespace IxraTor.protocol.smgp
             timeStamp = BitConverter.ToUInt32(tmp, 0);
 
             pos += 4;
-            clientVersion = (uint)bytes[pos];
+            clientVersion = bytes[pos];
         }
         #endregion
         
@@ -149,12 +149,11 @@ namespace IxraTor.protocol.smgp
 
             byte[] messageBody = this.ToBytes();
 
-            // 42 bytes is the 12-byte header plus the 30-byte body. Header must be set and give at
-            // least 12 bytes.
-            byte[] dataBuffer = new byte[42];
+            // Header must be set and give at least SMGP_Message_Header.Length bytes.
+            byte[] dataBuffer = new byte[SMGP_Message_Header.Length + Length];
 
-            System.Buffer.BlockCopy(header, 0, dataBuffer, 0, 12);
-            System.Buffer.BlockCopy(messageBody, 0, dataBuffer, 12, messageBody.Length);
+            System.Buffer.BlockCopy(header, 0, dataBuffer, 0, SMGP_Message_Header.Length);
+            System.Buffer.BlockCopy(messageBody, 0, dataBuffer, SMGP_Message_Header.Length, messageBody.Length);
 
             return dataBuffer;
         }

@@ -535,7 +535,7 @@ namespace IxraTor.protocol.smgp
                     break;
             }
 
-            int totalLength=(int)((uint)(destTermIDCount * 21)+msgContentbytes.Length+Length);
+            int totalLength=(int)(destTermIDCount * 21+msgContentbytes.Length+Length);
 
 
             int position = 0;
@@ -636,10 +636,10 @@ namespace IxraTor.protocol.smgp
 
             byte[] headBytes = this.header.ToBytes();
             byte[] bodyBytes = this.ToBytes();
-            byte[] reultBytes = new byte[headBytes.Length + bodyBytes.Length];
-            Buffer.BlockCopy(headBytes, 0, reultBytes, 0, 12);
-            Buffer.BlockCopy(bodyBytes, 0, reultBytes, 12, bodyBytes.Length);
-            return reultBytes;
+            byte[] resultBytes = new byte[headBytes.Length + bodyBytes.Length];
+            Buffer.BlockCopy(headBytes, 0, resultBytes, 0, SMGP_Message_Header.Length);
+            Buffer.BlockCopy(bodyBytes, 0, resultBytes, SMGP_Message_Header.Length, bodyBytes.Length);
+            return resultBytes;
         }
 
     }

@@ -75,10 +75,10 @@ namespace IxraTor.protocol.smgp
         {
             byte[] headBytes = this.header.ToBytes();
             byte[] bodyBytes = this.ToBytes();
-            byte[] reultBytes = new byte[26];
-            Buffer.BlockCopy(headBytes, 0, reultBytes, 0,12);
-            Buffer.BlockCopy(bodyBytes, 0, reultBytes, 12, bodyBytes.Length);
-            return reultBytes;
+            byte[] resultBytes = new byte[SMGP_Message_Header.Length + Length];
+            Buffer.BlockCopy(headBytes, 0, resultBytes, 0, SMGP_Message_Header.Length);
+            Buffer.BlockCopy(bodyBytes, 0, resultBytes, SMGP_Message_Header.Length, bodyBytes.Length);
+            return resultBytes;
         }
     }
 }
