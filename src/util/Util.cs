@@ -108,13 +108,11 @@ namespace IxraTor.util
         //从Socket缓存中读指定长度的数据
         public static byte[] ReadFromStream(int Length, NetworkStream Stream)
         {
-            byte[] bReader = null;
-
             // The buffer grows as bytes arrive, so a length that the peer claims but does not send
             // takes no memory.
-            bReader = new byte[Math.Min(Length, 8192)];
+            byte[] bReader = new byte[Math.Min(Length, 8192)];
             //读取到的数据的长度
-            int itmp = 0;
+            int readLength = 0;
             //已经读到的数据
             int curLen = 0;
             // Read may return fewer bytes than requested, so the loop continues until Length bytes
@@ -123,13 +121,13 @@ namespace IxraTor.util
             {
                 if (curLen == bReader.Length)
                     Array.Resize(ref bReader, (int)Math.Min(Length, 2L * bReader.Length));
-                itmp = Stream.Read(bReader, curLen, bReader.Length - curLen);
+                readLength = Stream.Read(bReader, curLen, bReader.Length - curLen);
                 // A zero-byte read means the peer closed the connection, which is reported as
                 // socket error 10054.
-                if (itmp == 0)
+                if (readLength == 0)
                     throw new NetScoketException(10054);
                 else
-                    curLen += itmp;
+                    curLen += readLength;
             }
             return bReader;
         }
@@ -142,14 +140,14 @@ namespace IxraTor.util
         public static void SendBytes(Socket s, byte[] bytes)
         {
             int totalSendLength = 0;
-            int temp = 0;
+            int sentLength = 0;
             int len = bytes.Length;
             // Send may accept only part of the buffer, so the rest is resent from the offset
             // already reached.
             while (totalSendLength < len)
             {
-                temp = s.Send(bytes, totalSendLength, len - totalSendLength, SocketFlags.None);
-                totalSendLength += temp;
+                sentLength = s.Send(bytes, totalSendLength, len - totalSendLength, SocketFlags.None);
+                totalSendLength += sentLength;
             }
         }
 
