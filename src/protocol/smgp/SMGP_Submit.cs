@@ -1,5 +1,6 @@
 using System;
 using System.Text;
+using IxraTor.util;
 
 namespace IxraTor.protocol.smgp
 {
@@ -458,22 +459,7 @@ namespace IxraTor.protocol.smgp
             tempBytes = new byte[msgLength];
             Buffer.BlockCopy(bytes, position, tempBytes, 0, (int)msgLength);
 
-            switch (this.msgFormat)
-            {
-                case 0:
-                case 2:
-                    this.msgContent = System.Text.Encoding.ASCII.GetString(tempBytes);
-                    break;
-                case 4:
-                    this.msgContent = System.Text.Encoding.GetEncoding("iso-8859-1").GetString(tempBytes);//二进制
-                    break;
-                case 8:
-                    this.msgContent = System.Text.Encoding.BigEndianUnicode.GetString(tempBytes);
-                    break;
-                default:
-                    this.msgContent = System.Text.Encoding.GetEncoding("gb2312").GetString(tempBytes);//GB汉字
-                    break;
-            }
+            this.msgContent = Util.GetMsgEncoding(this.msgFormat).GetString(tempBytes);
             position += (int)msgLength;
 
             //reserve
@@ -517,23 +503,7 @@ namespace IxraTor.protocol.smgp
             byte[] tempBytes;
 
             //消息内容
-            byte[] msgContentbytes;
-            switch (this.msgFormat)
-            {
-                case 0:
-                case 2:
-                    msgContentbytes = System.Text.Encoding.ASCII.GetBytes(this.msgContent);
-                    break;
-                case 4:
-                    msgContentbytes = System.Text.Encoding.GetEncoding("iso-8859-1").GetBytes(this.msgContent);//二进制
-                    break;
-                case 8:
-                    msgContentbytes = System.Text.Encoding.BigEndianUnicode.GetBytes(this.msgContent);
-                    break;
-                default:
-                    msgContentbytes = System.Text.Encoding.GetEncoding("gb2312").GetBytes(this.msgContent);//GB汉字
-                    break;
-            }
+            byte[] msgContentbytes = Util.GetMsgEncoding(this.msgFormat).GetBytes(this.msgContent);
 
             int totalLength=(int)(destTermIDCount * 21+msgContentbytes.Length+Length);
 
